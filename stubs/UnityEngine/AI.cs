@@ -1,0 +1,126 @@
+// Stand-in for Unity's navigation (UnityEngine.AI): no navmesh. An agent walks straight to its
+// destination, and stands on an off-mesh link within 1 unit of one of its ends. Own code,
+// written from what the scripts in src/ call. Not Unity.
+using System.Linq;
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus
+    {
+        PathComplete,
+        PathPartial,
+        PathInvalid,
+    }
+
+    public class NavMeshPath
+    {
+        public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
+    }
+
+    public struct OffMeshLinkData
+    {
+        public Vector3 startPos;
+        public Vector3 endPos;
+    }
+
+    public class OffMeshLink : Behaviour
+    {
+        public bool activated = true;
+        public Transform startTransform;
+        public Transform endTransform;
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f;
+        public int areaMask = -1;
+        internal bool hasDestination;
+        OffMeshLink completed;
+
+        public Vector3 destination { get; set; }
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!enabled)
+            {
+                return false;
+            }
+            destination = target;
+            hasDestination = true;
+            return true;
+        }
+
+        public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
+        {
+            if (!enabled)
+            {
+                return false;
+            }
+            path.status = NavMeshPathStatus.PathComplete;
+            return true;
+        }
+
+        public bool Warp(Vector3 newPosition)
+        {
+            transform.position = newPosition;
+            hasDestination = false;
+            return true;
+        }
+
+        public bool isOnOffMeshLink => CurrentLink(out _) != null;
+
+        public OffMeshLinkData currentOffMeshLinkData
+        {
+            get
+            {
+                CurrentLink(out OffMeshLinkData data);
+                return data;
+            }
+        }
+
+        public void CompleteOffMeshLink()
+        {
+            OffMeshLink link = CurrentLink(out OffMeshLinkData data);
+            if (link != null)
+            {
+                transform.position = data.endPos;
+                completed = link;
+            }
+        }
+
+        static bool Near(Vector3 a, Transform b) => Vector3.Distance(a, b.position) <= 1;
+
+        OffMeshLink CurrentLink(out OffMeshLinkData data)
+        {
+            data = default;
+            Vector3 here = transform.position;
+            if (completed != null && !Near(here, completed.startTransform) && !Near(here, completed.endTransform))
+            {
+                completed = null;
+            }
+            foreach (OffMeshLink link in Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<OffMeshLink>()))
+            {
+                if (link == completed || !link.enabled || !link.activated || link.startTransform == null || link.endTransform == null)
+                {
+                    continue;
+                }
+                if (Near(here, link.startTransform) || Near(here, link.endTransform))
+                {
+                    bool atStart = Near(here, link.startTransform);
+                    data.startPos = atStart ? link.startTransform.position : link.endTransform.position;
+                    data.endPos = atStart ? link.endTransform.position : link.startTransform.position;
+                    return link;
+                }
+            }
+            return null;
+        }
+
+        internal void Walk()
+        {
+            if (enabled && hasDestination && gameObject.activeInHierarchy)
+            {
+                transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
+            }
+        }
+    }
+}
