@@ -171,7 +171,7 @@ namespace UnityEngine
 
         static float Wrap(double radians)
         {
-            double d = radians / Deg2Rad;
+            double d = radians / Deg2Rad + 0.0;
             if (d < 0)
             {
                 d += 360;
