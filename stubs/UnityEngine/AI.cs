@@ -115,11 +115,13 @@ namespace UnityEngine.AI
             return null;
         }
 
+        // As in Unity, the path ends on arrival: a later move of the transform is not walked back.
         internal void Walk()
         {
             if (enabled && hasDestination && gameObject.activeInHierarchy)
             {
                 transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
+                hasDestination = transform.position != destination;
             }
         }
     }
