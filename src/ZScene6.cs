@@ -1129,9 +1129,7 @@ public class ZScene6 : MonoBehaviour
                     }
                     break;
                 case 4:
-                    // State 4 is blocked by disRotate1, the same tiles as state 1. disRotate4 is
-                    // never read here.
-                    if (!ContainRoad(disRotate1) && !ContainRoad(moveTrigger))
+                    if (!ContainRoad(disRotate4) && !ContainRoad(moveTrigger))
                     {
 
                         // A z of 360 is folded back to 0 so the comparison with firstRotation can

@@ -1023,7 +1023,7 @@ public class ZScene7 : MonoBehaviour
                     }
                     break;
                 case 4:
-                    if (ContainRoad(disRotate1) == false && ContainRoad(moveTrigger) == false)
+                    if (ContainRoad(disRotate4) == false && ContainRoad(moveTrigger) == false)
                     {
                         if (rotateBase.rotation != toolRotation)
                         {

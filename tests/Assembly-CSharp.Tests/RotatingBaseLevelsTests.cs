@@ -1,0 +1,220 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+// Levels 5-7 (scenes 5, 6, 7: ZScene5, ZScene6, ZScene7): play to the goal, the side views and
+// the rotating base that a release on its handle turns.
+public class RotatingBaseLevelsTests : GameTest
+{
+    Host.Level level;
+
+    NavMeshAgent Agent => level.Player.GetComponent<NavMeshAgent>();
+
+    int State => (int)level.Script.GetType().GetField("rotateState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(level.Script);
+
+    // Scene N with the base in state 1's pose and the handle a layer-1 tile, after the tap gate.
+    void Build(int scene)
+    {
+        level = Host.BuildLevel(scene);
+        level["rotateBase"].rotation = Quaternion.Euler(scene == 7 ? 0 : -90, 0, 0);
+        Host.Tile(level.Objects["rotatehandle"], new Vector3(8, 0, -8), 1);
+        Engine.Step(32);
+    }
+
+    void Set(string field, params Transform[] tiles) => level.Script.GetType().GetField(field).SetValue(level.Script, tiles);
+
+    // A release on the handle after a long press, so that the free view does not also walk the
+    // player there (the handle's release needs no tap gate).
+    void PressHandle()
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(level["rotatehandle"].position + new Vector3(0, -2.5f, 0));
+        Input.SetMouseButton(0, true);
+        Engine.Step(40);
+        Input.SetMouseButton(0, false);
+        Engine.Step();
+    }
+
+    void Turn()
+    {
+        int state = State;
+        PressHandle();
+        Assert.True(Host.StepUntil(() => State != state));
+    }
+
+    // Aimed above every tile, so the first release walks nowhere.
+    static void DoubleClick()
+    {
+        Input.mousePosition = new Vector3(0, Screen.height, 0);
+        Host.DoubleClick();
+    }
+
+    [Theory]
+    [InlineData(5, "level6")]
+    [InlineData(6, "level7")]
+    [InlineData(7, "level8")]
+    public void TapOnTheGoalWalksThereAndSavesTheLevel(int scene, string field)
+    {
+        global::Level save = new global::Level { level1 = 1, level3 = 1, level9 = 1, ads2 = 1 };
+        WriteSave(save);
+        Build(scene);
+        GameObject sanjiao = level.Objects["sanjiao"];
+
+        Host.Tap(level["finalPoint"]);
+
+        Assert.True(sanjiao.activeSelf && sanjiao.GetComponent<Animation>().IsPlaying("标记"));
+        Assert.True(sanjiao.transform.position == level["finalPoint"].position + Vector3.up);
+        Assert.True(Host.StepUntil(() => level.Player.position == level["finalPoint"].position));
+        Assert.True(level.Objects["panel"].activeSelf);
+        typeof(global::Level).GetField(field).SetValue(save, 1);
+        Assert.Equal(JsonUtility.ToJson(save), File.ReadAllText(SavePath));
+    }
+
+    // The first three rows are the views of each level; the others are routes that follow the
+    // base's state (ZScene6's left route in states 2 and 4, its right route of state 1,
+    // ZScene7's second front route in state 3 only).
+    [Theory]
+    [InlineData(5, 0, 270f, 70f, 10f, 0f, "leftRedRoad", "leftRedRay", "leftOffMeshlink", 89, true)]
+    [InlineData(6, 0, 180f, 0f, 25f, 70f, "frontRedRoad", "frontRedRay", "frontOffMeshlink", 105, true)]
+    [InlineData(7, 0, 0f, 0f, 20f, -70f, "backRedRoad", "backRedRay", "backOffMeshlink1", 9, true)]
+    [InlineData(6, 0, 270f, 70f, 25f, 0f, "leftRedRoad", "leftRedRay", "leftOffMeshlink", 121, false)]
+    [InlineData(6, 1, 270f, 70f, 25f, 0f, "leftRedRoad", "leftRedRay", "leftOffMeshlink", 121, true)]
+    [InlineData(6, 0, 90f, -70f, 25f, 0f, "rightRedRoad1", "rightRedRay1", "rightOffMeshlink1", 121, true)]
+    [InlineData(7, 2, 180f, 0f, 20f, 70f, "frontRedRoad1", "frontRedRay1", "frontOffMeshlink1", 33, true)]
+    [InlineData(7, 0, 180f, 0f, 20f, 70f, "frontRedRoad1", "frontRedRay1", "frontOffMeshlink1", 9, false)]
+    public void SideViewGlidesOpensItsRouteAndDoubleClickRestores(int scene, int turns, float yaw, float x, float y, float z, string road, string ray, string link, int mask, bool open)
+    {
+        Build(scene);
+        for (int i = 0; i < turns; i++)
+        {
+            Turn();
+        }
+        // A red road tile; its box lies 3.5 to 4.5 under it, as ZScene5 and ZScene6 look for the
+        // road's layer from 3 units under the player (a cast from inside a box misses it).
+        level.StartTile.gameObject.layer = 10;
+        level.StartTile.GetComponent<BoxCollider>().center = new Vector3(0, -4, 0);
+        Transform rayTile = Host.Tile("rayTile", new Vector3(-8, 0, 8));
+        OffMeshLink offMeshLink = new GameObject("link").AddComponent<OffMeshLink>();
+        offMeshLink.transform.SetParent(level["AllOffMeshLinkFather"]);
+        Set(road, level.StartTile);
+        Set(ray, rayTile);
+        Set(link, offMeshLink.transform);
+        Transform rig = level.Rig.transform;
+        rig.eulerAngles = new Vector3(40, yaw, 0);
+        Camera camera = level.Objects["playerCamera"].GetComponent<Camera>();
+        Engine.Step();
+        Assert.False(offMeshLink.activated);
+
+        DoubleClick();
+        Engine.Step(60);
+
+        Assert.True(rig.position == new Vector3(x, y, z) && rig.eulerAngles == new Vector3(0, yaw, 0));
+        Assert.Equal(256, camera.cullingMask);
+        Assert.Equal(mask, Agent.areaMask);
+        Assert.Equal(open, offMeshLink.activated);
+        Host.Tap(rayTile);
+        Assert.Equal(open, Host.StepUntil(() => level.Player.position == rayTile.position, 300));
+
+        DoubleClick();
+
+        Assert.True(rig.position == new Vector3(0, 30, -30) && rig.eulerAngles == new Vector3(40, yaw, 0));
+        Assert.Equal(-1, camera.cullingMask);
+    }
+
+    // ZScene7's area mask follows the state: 9, 17, 33, 65 (states 1 to 4).
+    [Theory]
+    [InlineData(5, -90f, 0f, new[] { 121, 121, 121, 121 })]
+    [InlineData(6, -90f, 0f, new[] { 121, 121, 121, 121 })]
+    [InlineData(7, 0f, 360f, new[] { 17, 33, 65, 9 })]
+    public void ReleaseOnTheHandleTurnsTheBaseOneQuarterStep(int scene, float pitch, float fullTurn, int[] masks)
+    {
+        Build(scene);
+        Transform rotateBase = level["rotateBase"];
+
+        for (int step = 1; step <= 4; step++)
+        {
+            PressHandle();
+            Assert.True(Host.StepUntil(() => rotateBase.rotation == Quaternion.Euler(pitch, 0, step == 4 ? fullTurn : 90 * step)));
+            Engine.Step(20);
+
+            Assert.Equal(step % 4 + 1, State);
+            Assert.True(rotateBase.rotation == Quaternion.Euler(pitch, 0, step == 4 ? fullTurn : 90 * step));
+            Assert.Equal(masks[step - 1], Agent.areaMask);
+        }
+    }
+
+    [Theory]
+    [InlineData(5, "disRotate1", 1)]
+    [InlineData(6, "disRotate2", 2)]
+    [InlineData(7, "disRotate3", 3)]
+    [InlineData(5, "moveTrigger", 4)]
+    [InlineData(6, "moveTrigger", 1)]
+    [InlineData(7, "moveTrigger", 2)]
+    public void StandingOnTheStatesTilesBlocksTheTurn(int scene, string field, int state)
+    {
+        Build(scene);
+        for (int i = 1; i < state; i++)
+        {
+            Turn();
+        }
+        Set(field, level.StartTile);
+        Quaternion before = level["rotateBase"].rotation;
+
+        PressHandle();
+        Engine.Step(100);
+
+        Assert.True(level.Objects["rotatehandle"].GetComponent<Animation>().IsPlaying("旋转把手"));
+        Assert.True(level["rotateBase"].rotation == before);
+        Assert.Equal(state, State);
+    }
+
+    // The mended slip: ZScene6 and ZScene7 checked disRotate1 in state 4.
+    [Theory]
+    [InlineData(5)]
+    [InlineData(6)]
+    [InlineData(7)]
+    public void StateFourTurnIsBlockedOnDisRotate4(int scene) => StandingOnTheStatesTilesBlocksTheTurn(scene, "disRotate4", 4);
+
+    // The marker whitens on backSpecial in states 2 and 4 (red, from the layer-10 tile, in 1 and 3).
+    [Theory]
+    [InlineData(0, 229)]
+    [InlineData(1, 212)]
+    public void ZScene5BackSpecialTileWhitensInStatesTwoAndFour(int turns, int red)
+    {
+        Build(5);
+        for (int i = 0; i < turns; i++)
+        {
+            Turn();
+        }
+        level.StartTile.gameObject.layer = 10;
+        Set("backRedRoad", level.StartTile);
+        Set("backSpecial", level.StartTile);
+
+        DoubleClick();
+        Engine.Step(60);
+
+        Assert.Equal(red / 255f, level.Player.Find("Line001").GetComponent<MeshRenderer>().material.color.r);
+    }
+
+    [Theory]
+    [InlineData(0, false)]
+    [InlineData(3, true)]
+    public void ZScene6SpecialPositionTileLeadsToItsFirstChildInStateFour(int turns, bool toChild)
+    {
+        Build(6);
+        Transform special = Host.Tile("special", new Vector3(-8, 0, 8));
+        special.tag = "SpecialPosition";
+        Transform child = new GameObject("child").transform;
+        child.SetParent(special);
+        child.position = new Vector3(-8, 0, 12);
+        for (int i = 0; i < turns; i++)
+        {
+            Turn();
+        }
+
+        Host.Tap(special);
+
+        Assert.True(Agent.destination == (toChild ? child.position : special.position));
+    }
+}
