@@ -1,0 +1,42 @@
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+public class ZScene10Tests : GameTest
+{
+    [Fact]
+    public void RightViewOpensTheBlueLinkAndWalksTheBlueRoad()
+    {
+        SideLevel.Route(13, 90, new Vector3(-70, 0, 0), 90, "rightBlueRoad1", "rightBlueOffMeshLink1", "rightBlueRay1", 11);
+    }
+
+    [Fact]
+    public void SwitchTilesSlideThePlatformsAndSetTheAreaMaskAndM2Links()
+    {
+        Host.Level level = Host.BuildLevel(13);
+        NavMeshAgent agent = level.Player.GetComponent<NavMeshAgent>();
+        Transform base1 = level["moveBase1"], base2 = level["moveBase2"];
+        base1.position = new Vector3(-5, 5, 25);
+        base2.position = new Vector3(-5, 0, -25);
+        Transform cube1 = Host.Tile(level.Objects["changeCube1"], new Vector3(-8, 0, 0));
+        Transform cube2 = Host.Tile(level.Objects["changeCube2"], new Vector3(-16, 0, 0));
+        Transform cube3 = Host.Tile(level.Objects["changeCube3"], new Vector3(-24, 0, 0));
+        OffMeshLink m2 = SideLevel.Link(level, "backRedOffMeshLinkM2");
+        Engine.Step();
+        Assert.Equal(1 + 128 + 8 + 32, agent.areaMask);
+
+        agent.Warp(cube1.position);
+        Assert.True(Host.StepUntil(() => agent.areaMask == 1 + 128 + 16 + 32, 30));
+        Assert.True(base1.position == new Vector3(-5, -5, 25));
+        agent.Warp(cube2.position);
+        Assert.True(Host.StepUntil(() => agent.areaMask == 1 + 128 + 8 + 32, 30));
+        Assert.True(base1.position == new Vector3(-5, 5, 25));
+
+        SideLevel.EnterSide(level, new Vector3(0, 0, -70), 0);
+        Assert.False(m2.activated);
+        agent.Warp(cube3.position);
+        Assert.True(Host.StepUntil(() => agent.areaMask == 1 + 128 + 8 + 64, 30));
+        Assert.True(base2.position == new Vector3(-5, 0, -35));
+        Assert.True(m2.activated);
+    }
+}
