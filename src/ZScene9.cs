@@ -1038,7 +1038,7 @@ public class ZScene9 : MonoBehaviour
                     }
                     break;
                 case 4:
-                    if (!ContainRoad(disRotate1) && !ContainRoad(rotateTrigger))
+                    if (!ContainRoad(disRotate4) && !ContainRoad(rotateTrigger))
                     {
                         if (rotateBase.rotation != toolRotation)
                         {
