@@ -1180,7 +1180,7 @@ public class ZScene15 : MonoBehaviour
                     }
                     break;
                 case 4:
-                    if (!ContainRoad(disRotate1) && !ContainRoad(rotateTrigger))
+                    if (!ContainRoad(disRotate4) && !ContainRoad(rotateTrigger))
                     {
                         if (rotateBase.rotation != toolRotation)
                         {
