@@ -77,8 +77,8 @@ public static class Host
         return level;
     }
 
-    // A floor tile: its box lies 2.5 to 3.5 units under its position, so a player standing at
-    // that position stands on it.
+    // A floor tile: its box lies 3.5 to 4.5 units under its position, so a player standing at
+    // that position stands on it (the scripts look for the floor from 1, 2 or 3 units under).
     public static Transform Tile(string name, Vector3 position, int layer = 9) => Tile(new GameObject(name), position, layer);
 
     public static Transform Tile(GameObject tile, Vector3 position, int layer = 9)
@@ -88,7 +88,7 @@ public static class Host
         if (tile.GetComponent<BoxCollider>() == null)
         {
             BoxCollider box = tile.AddComponent<BoxCollider>();
-            box.center = new Vector3(0, -3, 0);
+            box.center = new Vector3(0, -4, 0);
             box.size = new Vector3(4, 1, 4);
         }
         return tile.transform;
@@ -97,8 +97,13 @@ public static class Host
     // A press and release aimed at the top of the tile's box, seen by Camera.main.
     public static void Tap(Transform tile)
     {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(tile.position + new Vector3(0, -2.5f, 0));
+        Aim(tile);
         Click();
+    }
+
+    public static void Aim(Transform tile)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(tile.position + new Vector3(0, -3.5f, 0));
     }
 
     public static void Click()

@@ -13,7 +13,7 @@ public class Levels1To4Tests : GameTest
     // double-clicks.
     static void DoubleClickOn(Transform tile)
     {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(tile.position + new Vector3(0, -2.5f, 0));
+        Host.Aim(tile);
         Host.DoubleClick();
     }
 

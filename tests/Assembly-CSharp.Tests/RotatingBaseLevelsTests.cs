@@ -29,7 +29,7 @@ public class RotatingBaseLevelsTests : GameTest
     // player there (the handle's release needs no tap gate).
     void PressHandle()
     {
-        Input.mousePosition = Camera.main.WorldToScreenPoint(level["rotatehandle"].position + new Vector3(0, -2.5f, 0));
+        Host.Aim(level["rotatehandle"]);
         Input.SetMouseButton(0, true);
         Engine.Step(40);
         Input.SetMouseButton(0, false);
@@ -90,10 +90,7 @@ public class RotatingBaseLevelsTests : GameTest
         {
             Turn();
         }
-        // A red road tile; its box lies 3.5 to 4.5 under it, as ZScene5 and ZScene6 look for the
-        // road's layer from 3 units under the player (a cast from inside a box misses it).
         level.StartTile.gameObject.layer = 10;
-        level.StartTile.GetComponent<BoxCollider>().center = new Vector3(0, -4, 0);
         Transform rayTile = Host.Tile("rayTile", new Vector3(-8, 0, 8));
         OffMeshLink offMeshLink = new GameObject("link").AddComponent<OffMeshLink>();
         offMeshLink.transform.SetParent(level["AllOffMeshLinkFather"]);
