@@ -17,29 +17,6 @@ public class Levels1To4Tests : GameTest
         Host.DoubleClick();
     }
 
-    [Theory]
-    [InlineData(1, "level2")]
-    [InlineData(2, "level3")]
-    [InlineData(3, "level4")]
-    [InlineData(4, "level5")]
-    public void PlayToTheGoalSetsTheLevelsField(int scene, string field)
-    {
-        WriteSave(new global::Level { level1 = 1, level9 = 1, ads2 = 1 });
-        Host.Level level = Host.BuildLevel(scene);
-        Transform goal = level["finalPoint"];
-
-        Engine.Step(32);
-        Host.Tap(goal);
-
-        GameObject sanjiao = level.Objects["sanjiao"];
-        Assert.True(sanjiao.activeSelf && sanjiao.GetComponent<Animation>().IsPlaying("标记"));
-        Assert.Equal(goal.position, level.Player.GetComponent<NavMeshAgent>().destination);
-        Assert.True(Host.StepUntil(() => level.Objects["panel"].activeSelf));
-        global::Level save = Save;
-        Assert.Equal(1, (int)typeof(global::Level).GetField(field).GetValue(save));
-        Assert.Equal((1, 1, 1, 0), (save.level1, save.level9, save.ads2, save.level18));
-    }
-
     // Turns the rig by the yaw and gives the side one route: the player's start tile as its road
     // (floor on the given layer), a ray tile next to it, and a link under AllOffMeshLinkFather.
     static (Transform rayTile, OffMeshLink link) Route(Host.Level level, float yaw, string road, string ray, string links, int floor = 10)

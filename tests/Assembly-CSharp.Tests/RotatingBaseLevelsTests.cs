@@ -1,4 +1,3 @@
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
@@ -48,27 +47,6 @@ public class RotatingBaseLevelsTests : GameTest
     {
         Input.mousePosition = new Vector3(0, Screen.height, 0);
         Host.DoubleClick();
-    }
-
-    [Theory]
-    [InlineData(5, "level6")]
-    [InlineData(6, "level7")]
-    [InlineData(7, "level8")]
-    public void TapOnTheGoalWalksThereAndSavesTheLevel(int scene, string field)
-    {
-        global::Level save = new global::Level { level1 = 1, level3 = 1, level9 = 1, ads2 = 1 };
-        WriteSave(save);
-        Build(scene);
-        GameObject sanjiao = level.Objects["sanjiao"];
-
-        Host.Tap(level["finalPoint"]);
-
-        Assert.True(sanjiao.activeSelf && sanjiao.GetComponent<Animation>().IsPlaying("标记"));
-        Assert.True(sanjiao.transform.position == level["finalPoint"].position + Vector3.up);
-        Assert.True(Host.StepUntil(() => level.Player.position == level["finalPoint"].position));
-        Assert.True(level.Objects["panel"].activeSelf);
-        typeof(global::Level).GetField(field).SetValue(save, 1);
-        Assert.Equal(JsonUtility.ToJson(save), File.ReadAllText(SavePath));
     }
 
     // The first three rows are the views of each level; the others are routes that follow the

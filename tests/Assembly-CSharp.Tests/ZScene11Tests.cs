@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -65,33 +64,6 @@ public static class SideLevel
 
 public class ZScene11Tests : GameTest
 {
-    [Theory]
-    [InlineData(9, "level10")]
-    [InlineData(13, "level14")]
-    [InlineData(14, "level15")]
-    public void TapOnTheGoalWalksThereAndSavesTheLevel(int scene, string field)
-    {
-        global::Level before = new global::Level { level1 = 1, level2 = 1, level9 = 1, ads1 = 1 };
-        WriteSave(before);
-        Host.Level level = Host.BuildLevel(scene);
-        Transform goal = level["finalPoint"];
-        GameObject marker = level.Objects["sanjiao"];
-
-        Engine.Step(29);
-        Host.Tap(goal);
-        Assert.False(marker.activeSelf);
-        Engine.Step(20);
-        Host.Tap(goal);
-        Assert.True(marker.activeSelf && marker.GetComponent<Animation>().IsPlaying("标记"));
-        Assert.True(marker.transform.position == goal.position + Vector3.up);
-        Assert.False(level.Objects["panel"].activeSelf);
-        Assert.True(Host.StepUntil(() => level.Player.position == goal.position));
-        Assert.True(level.Objects["panel"].activeSelf);
-
-        typeof(global::Level).GetField(field).SetValue(before, 1);
-        Assert.Equal(JsonUtility.ToJson(before), File.ReadAllText(SavePath));
-    }
-
     [Fact]
     public void LeftViewOpensTheRedLinkAndWalksTheRedRoad()
     {

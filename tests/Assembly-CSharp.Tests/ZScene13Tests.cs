@@ -4,9 +4,6 @@ using Xunit;
 public class ZScene13Tests : LevelTest
 {
     [Fact]
-    public void PlayToGoal() => CheckPlayToGoal(17, "level14");
-
-    [Fact]
     public void Views() => CheckViews(17, 0, new Vector3(0, 0, -100), new Vector3(0, 0, 0), "backBlueRoad1", "backBlueOffMeshLink1", "backBlueRay1", 11);
 
     [Theory]

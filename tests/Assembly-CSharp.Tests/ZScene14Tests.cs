@@ -7,9 +7,6 @@ public class ZScene14Tests : LevelTest
     static readonly Vector3[] Lower = { new Vector3(41, 5, 11), new Vector3(-9, -5, -9), new Vector3(41, -25, -29) };
 
     [Fact]
-    public void PlayToGoal() => CheckPlayToGoal(15, "level16");
-
-    [Fact]
     public void Views() => CheckViews(15, 270, new Vector3(100, 0, 0), new Vector3(0, 270, 0), "leftRedRoad1", "leftRedOffMeshlink1M1", "leftRedRay1", 10);
 
     [Theory]

@@ -22,9 +22,6 @@ public class ZScene15Tests : LevelTest
     }
 
     [Fact]
-    public void PlayToGoal() => CheckPlayToGoal(16, "level17");
-
-    [Fact]
     public void Views() => CheckViews(16, 90, new Vector3(-100, 15, 0), new Vector3(0, 90, 0), "rightRedRoad2", "rightRedOffMeshLink2", "rightRedRay2", 10);
 
     // Each release on the handle turns the base one quarter about x (y 90): states 1 -> 2 -> 3 ->

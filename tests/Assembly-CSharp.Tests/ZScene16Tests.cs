@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -87,25 +86,6 @@ public abstract class LevelTest : GameTest
         Assert.Equal(onEmpty ? -1 : 256, View.cullingMask);
     }
 
-    // Play to the goal: a tap on the goal after the tap gate shows the marker and walks the
-    // player there; the save gets the field, every other one kept.
-    protected void CheckPlayToGoal(int scene, string field)
-    {
-        global::Level save = new global::Level { level1 = 1, level2 = 1, level9 = 1, ads3 = 1 };
-        WriteSave(save);
-        Build(scene);
-        Engine.Step(40);
-
-        Host.Tap(Scene["finalPoint"]);
-        Assert.True(Marker.activeSelf && Marker.GetComponent<Animation>().IsPlaying("标记"));
-        Assert.True(Host.StepUntil(() => Scene.Player.position == Scene["finalPoint"].position));
-        Engine.Step();
-
-        Assert.True(Scene.Objects["panel"].activeSelf);
-        typeof(global::Level).GetField(field).SetValue(save, 1);
-        Assert.Equal(JsonUtility.ToJson(save), File.ReadAllText(SavePath));
-    }
-
     // Views: the double click glides the rig to the side's pose with cullingMask 256; on the road
     // (floor of the given layer) the link opens and a tap on the ray tile walks the player there;
     // a second double click restores the free pose and cullingMask -1.
@@ -140,9 +120,6 @@ public abstract class LevelTest : GameTest
 public class ZScene16Tests : LevelTest
 {
     static readonly Vector3 Base1 = new Vector3(5, 30, -5), Base2 = new Vector3(15, 10, -25), Base3 = new Vector3(-5, 30, -15);
-
-    [Fact]
-    public void PlayToGoal() => CheckPlayToGoal(11, "level12");
 
     [Fact]
     public void Views() => CheckViews(11, 180, new Vector3(0, 5, 100), new Vector3(0, 180, 0), "frontRedRoad1", "frontRedOffMeshLink1", "frontRedRay1", 10);

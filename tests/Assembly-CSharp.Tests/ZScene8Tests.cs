@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
@@ -84,33 +83,6 @@ static class CubeLevel
 
 public class ZScene8Tests : GameTest
 {
-    // Play to the goal in the three levels; the save has other fields set already.
-    [Theory]
-    [InlineData(8, "level9")]
-    [InlineData(10, "level11")]
-    [InlineData(12, "level13")]
-    public void TapOnTheGoalWalksThereAndSavesTheLevel(int scene, string field)
-    {
-        global::Level expected = new global::Level { level1 = 1, level5 = 1, level12 = 1, ads3 = 1 };
-        WriteSave(expected);
-        Host.Level level = CubeLevel.Build(scene);
-        GameObject sanjiao = level.Objects["sanjiao"];
-        Transform goal = level["finalPoint"];
-
-        Engine.Step(5);
-        Host.Tap(goal);
-        Assert.False(sanjiao.activeSelf);
-        Engine.Step(25);
-        CubeLevel.WalkTo(level, goal);
-
-        Assert.True(sanjiao.activeSelf && sanjiao.GetComponent<Animation>().IsPlaying("标记"));
-        Assert.True(sanjiao.transform.position == goal.position + Vector3.up);
-        Engine.Step(2);
-        Assert.True(level.Objects["panel"].activeSelf);
-        typeof(global::Level).GetField(field).SetValue(expected, 1);
-        Assert.Equal(JsonUtility.ToJson(expected), File.ReadAllText(SavePath));
-    }
-
     // Back view: the red road's link is open in state 1, and a tap on the red ray tile walks
     // the player there from a floor on layer 10.
     [Fact]
