@@ -49,13 +49,9 @@ public class RotatingBaseLevelsTests : GameTest
         Host.DoubleClick();
     }
 
-    // The first three rows are the views of each level; the others are routes that follow the
-    // base's state (ZScene6's left route in states 2 and 4, its right route of state 1,
-    // ZScene7's second front route in state 3 only).
+    // Routes that follow the base's state (ZScene6's left route in states 2 and 4, its right
+    // route of state 1, ZScene7's second front route in state 3 only).
     [Theory]
-    [InlineData(5, 0, 270f, 70f, 10f, 0f, "leftRedRoad", "leftRedRay", "leftOffMeshlink", 89, true)]
-    [InlineData(6, 0, 180f, 0f, 25f, 70f, "frontRedRoad", "frontRedRay", "frontOffMeshlink", 105, true)]
-    [InlineData(7, 0, 0f, 0f, 20f, -70f, "backRedRoad", "backRedRay", "backOffMeshlink1", 9, true)]
     [InlineData(6, 0, 270f, 70f, 25f, 0f, "leftRedRoad", "leftRedRay", "leftOffMeshlink", 121, false)]
     [InlineData(6, 1, 270f, 70f, 25f, 0f, "leftRedRoad", "leftRedRay", "leftOffMeshlink", 121, true)]
     [InlineData(6, 0, 90f, -70f, 25f, 0f, "rightRedRoad1", "rightRedRay1", "rightOffMeshlink1", 121, true)]

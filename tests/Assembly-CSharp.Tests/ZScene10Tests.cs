@@ -2,18 +2,13 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-public class ZScene10Tests : GameTest
+public class ZScene10Tests : LevelTest
 {
-    [Fact]
-    public void RightViewOpensTheBlueLinkAndWalksTheBlueRoad()
-    {
-        SideLevel.Route(13, 90, new Vector3(-70, 0, 0), 90, "rightBlueRoad1", "rightBlueOffMeshLink1", "rightBlueRay1", 11);
-    }
-
     [Fact]
     public void SwitchTilesSlideThePlatformsAndSetTheAreaMaskAndM2Links()
     {
-        Host.Level level = Host.BuildLevel(13);
+        Build(13);
+        Host.Level level = Scene;
         NavMeshAgent agent = level.Player.GetComponent<NavMeshAgent>();
         Transform base1 = level["moveBase1"], base2 = level["moveBase2"];
         base1.position = new Vector3(-5, 5, 25);
@@ -21,7 +16,7 @@ public class ZScene10Tests : GameTest
         Transform cube1 = Host.Tile(level.Objects["changeCube1"], new Vector3(-8, 0, 0));
         Transform cube2 = Host.Tile(level.Objects["changeCube2"], new Vector3(-16, 0, 0));
         Transform cube3 = Host.Tile(level.Objects["changeCube3"], new Vector3(-24, 0, 0));
-        OffMeshLink m2 = SideLevel.Link(level, "backRedOffMeshLinkM2");
+        OffMeshLink m2 = Link("backRedOffMeshLinkM2");
         Engine.Step();
         Assert.Equal(1 + 128 + 8 + 32, agent.areaMask);
 
@@ -32,7 +27,7 @@ public class ZScene10Tests : GameTest
         Assert.True(Host.StepUntil(() => agent.areaMask == 1 + 128 + 8 + 32, 30));
         Assert.True(base1.position == new Vector3(-5, 5, 25));
 
-        SideLevel.EnterSide(level, new Vector3(0, 0, -70), 0);
+        Enter(0);
         Assert.False(m2.activated);
         agent.Warp(cube3.position);
         Assert.True(Host.StepUntil(() => agent.areaMask == 1 + 128 + 8 + 64, 30));

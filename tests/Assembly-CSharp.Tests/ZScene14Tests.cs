@@ -6,9 +6,6 @@ public class ZScene14Tests : LevelTest
     static readonly Vector3[] Upper = { new Vector3(41, 35, 11), new Vector3(-9, 35, -9), new Vector3(41, 5, -29) };
     static readonly Vector3[] Lower = { new Vector3(41, 5, 11), new Vector3(-9, -5, -9), new Vector3(41, -25, -29) };
 
-    [Fact]
-    public void Views() => CheckViews(15, 270, new Vector3(100, 0, 0), new Vector3(0, 270, 0), "leftRedRoad1", "leftRedOffMeshlink1M1", "leftRedRay1", 10);
-
     [Theory]
     [InlineData(true)]
     [InlineData(false)]

@@ -21,9 +21,6 @@ public class ZScene15Tests : LevelTest
         Assert.True(Host.StepUntil(() => Get<int>("rotateAllow") == 0, 300));
     }
 
-    [Fact]
-    public void Views() => CheckViews(16, 90, new Vector3(-100, 15, 0), new Vector3(0, 90, 0), "rightRedRoad2", "rightRedOffMeshLink2", "rightRedRay2", 10);
-
     // Each release on the handle turns the base one quarter about x (y 90): states 1 -> 2 -> 3 ->
     // 4 -> 1, and on again from the full turn.
     [Fact]

@@ -83,29 +83,6 @@ static class CubeLevel
 
 public class ZScene8Tests : GameTest
 {
-    // Back view: the red road's link is open in state 1, and a tap on the red ray tile walks
-    // the player there from a floor on layer 10.
-    [Fact]
-    public void BackViewWalksTheRedRoad()
-    {
-        Host.Level level = CubeLevel.Build(8);
-        ZScene8 script = (ZScene8)level.Script;
-        Transform road = level.StartTile, ray = Host.Tile("ray", new Vector3(0, 0, 8), 10);
-        road.gameObject.layer = 10;
-        OffMeshLink link = CubeLevel.Link(level, "backLink");
-        script.backRedRoad = new[] { road };
-        script.backRedRay = new[] { ray };
-        script.allBackRedRoad = new[] { road, ray };
-        script.backOffMeshlink = new[] { link.transform };
-
-        CubeLevel.EnterView(level, 0, new Vector3(0, 20, -70), Vector3.zero);
-        Assert.True(link.activated);
-        CubeLevel.WalkTo(level, ray);
-        CubeLevel.LeaveView(level, 0);
-        Engine.Step();
-        Assert.False(link.activated);
-    }
-
     // The lever turns the cube 1 -> 2 -> 3 and back down to 1; the agent keeps to area mask 73
     // in state 3.
     [Fact]

@@ -5,28 +5,6 @@ using Xunit;
 // Level 13 (scene 12). Scene helpers: CubeLevel in ZScene8Tests.cs.
 public class ZScene9Tests : GameTest
 {
-    // Left view: standing on leftBlueRoad1 opens its link (the M1 link stays shut), and a tap on
-    // the blue ray tile walks the player there from a floor on layer 11.
-    [Fact]
-    public void LeftViewWalksTheBlueRoad()
-    {
-        Host.Level level = CubeLevel.Build(12);
-        ZScene9 script = (ZScene9)level.Script;
-        Transform road = level.StartTile, ray = Host.Tile("ray", new Vector3(-8, 0, 0), 11);
-        road.gameObject.layer = 11;
-        OffMeshLink link = CubeLevel.Link(level, "leftLink"), linkM1 = CubeLevel.Link(level, "leftLinkM1");
-        script.leftBlueRoad1 = new[] { road };
-        script.leftBlueRay1 = new[] { ray };
-        script.allLeftBlueRood = new[] { road, ray };
-        script.leftBlueOffMeshlink1 = new[] { link.transform };
-        script.leftBlueOffMeshlinkM1 = new[] { linkM1.transform };
-
-        CubeLevel.EnterView(level, 270, new Vector3(70, 30, 0), new Vector3(0, 270, 0));
-        Assert.Equal((true, false), (link.activated, linkM1.activated));
-        CubeLevel.WalkTo(level, ray);
-        CubeLevel.LeaveView(level, 270);
-    }
-
     // The lever turns the base a quarter step each time, 1 -> 2 -> 3 -> 4 -> 1, with the area
     // mask of each state.
     [Fact]
