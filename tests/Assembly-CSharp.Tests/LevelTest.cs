@@ -16,7 +16,7 @@ public abstract class LevelTest : GameTest
     protected Camera View => Scene.Objects["playerCamera"].GetComponent<Camera>();
     protected GameObject Marker => Scene.Objects["sanjiao"];
 
-    protected void Build(int scene)
+    protected Host.Level Build(int scene)
     {
         Scene = Host.BuildLevel(scene);
         if (Scene.Objects.TryGetValue("changePoint", out GameObject changePoint))
@@ -24,6 +24,7 @@ public abstract class LevelTest : GameTest
             // ZScene8 turns its cube when the player comes within 5 units of changePoint.
             changePoint.transform.position = new Vector3(0, 0, 40);
         }
+        return Scene;
     }
 
     protected T Get<T>(string field) => (T)Scene.Script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scene.Script);
@@ -92,6 +93,31 @@ public abstract class LevelTest : GameTest
         Assert.Equal(onEmpty, Scene.Player.position == Vector3.zero);
         Host.DoubleClick();
         Assert.Equal(onEmpty ? -1 : 256, View.cullingMask);
+    }
+
+    // The lever: rotatehandle as a tile on layer 1, the only layer the handle's cast sees.
+    protected Transform Handle(Vector3 position) => Host.Tile(Scene.Objects["rotatehandle"], position, 1);
+
+    // A release on the lever, then frames until the turn has ended in the given state.
+    protected void Turn(int state)
+    {
+        Host.Tap(Scene["rotatehandle"]);
+        Assert.True(Host.StepUntil(() => Get<int>("rotateState") == state), "no state " + state);
+    }
+
+    // The scripts set the mask at the top of Update, from the state (or moveNum, set a frame
+    // after the platform arrives) of the frame before.
+    protected int AreaMask()
+    {
+        Engine.Step(2);
+        return Agent.areaMask;
+    }
+
+    // A tap on the tile, then frames until the player stands at it.
+    protected void WalkTo(Transform tile)
+    {
+        Host.Tap(tile);
+        Assert.True(Host.StepUntil(() => Scene.Player.position == tile.position), Scene.Player.position.ToString());
     }
 
     // Views: a double click with the rig's yaw in the side's range draws only layer 8 and glides

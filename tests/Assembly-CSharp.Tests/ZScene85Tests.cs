@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-// Level 11 (scene 10). Scene helpers: CubeLevel in ZScene8Tests.cs.
-public class ZScene85Tests : GameTest
+// Level 11 (scene 10): the sliding platforms.
+public class ZScene85Tests : LevelTest
 {
     // Front view: with moveNum1 at 0 the blue link is open and the blue road walks from a floor
     // on layer 11; once changeCube1 has set moveNum1 the red link is open instead and the red
@@ -13,14 +13,12 @@ public class ZScene85Tests : GameTest
     [InlineData(true)]
     public void FrontViewRoutesFollowMoveNum1(bool moveNum1)
     {
-        Host.Level level = CubeLevel.Build(10);
+        Host.Level level = Build(10);
         ZScene85 script = (ZScene85)level.Script;
         int layer = moveNum1 ? 10 : 11;
         Transform road = moveNum1 ? Host.Tile(level.Objects["changeCube1"], new Vector3(-8, 0, 0), 10) : Host.Tile("road", new Vector3(-8, 0, 0), 11);
         Transform[] ray = { Host.Tile("ray", new Vector3(-8, 0, -8), layer) };
-        OffMeshLink blueLink = CubeLevel.Link(level, "blueLink"), redLink = CubeLevel.Link(level, "redLink");
-        script.frontBlueOffMeshlinkNotM1 = new[] { blueLink.transform };
-        script.frontRedOffMeshlinkM1 = new[] { redLink.transform };
+        OffMeshLink blueLink = Link("frontBlueOffMeshlinkNotM1"), redLink = Link("frontRedOffMeshlinkM1");
         if (moveNum1)
         {
             (script.frontRedRoadM1, script.frontRedRayM1, script.allFrontRedRood) = (new[] { road }, ray, new[] { road, ray[0] });
@@ -35,10 +33,11 @@ public class ZScene85Tests : GameTest
             Assert.True(Host.StepUntil(() => level["moveBase1"].position == new Vector3(10, 10, 0)));
         }
 
-        CubeLevel.EnterView(level, 180, new Vector3(10, 10, 70), new Vector3(0, 180, 0));
+        Enter(180);
+        Assert.True(Rig.position == new Vector3(10, 10, 70));
+        Engine.Step(32);
         Assert.Equal((!moveNum1, moveNum1), (blueLink.activated, redLink.activated));
-        CubeLevel.WalkTo(level, ray[0]);
-        CubeLevel.LeaveView(level, 180);
+        WalkTo(ray[0]);
     }
 
     // changeCube2 lifts moveBase2 and lowers moveBase3 (moveNum2 = 1), changeCube1 brings
@@ -47,21 +46,21 @@ public class ZScene85Tests : GameTest
     [Fact]
     public void ChangeCubesMoveThePlatformsAndTheAreaMask()
     {
-        Host.Level level = CubeLevel.Build(10);
+        Host.Level level = Build(10);
         Transform base1 = level["moveBase1"], base2 = level["moveBase2"], base3 = level["moveBase3"];
         Engine.Step(32);
-        Assert.Equal(201, CubeLevel.AreaMask(level));
+        Assert.Equal(201, AreaMask());
 
-        CubeLevel.WalkTo(level, Host.Tile(level.Objects["changeCube2"], new Vector3(-8, 0, 0)));
+        WalkTo(Host.Tile(level.Objects["changeCube2"], new Vector3(-8, 0, 0)));
         Assert.True(Host.StepUntil(() => base2.position == new Vector3(-15, 10, 20) && base3.position == new Vector3(-30, 0, 5)));
-        Assert.Equal(169, CubeLevel.AreaMask(level));
+        Assert.Equal(169, AreaMask());
 
-        CubeLevel.WalkTo(level, Host.Tile(level.Objects["changeCube1"], new Vector3(0, 0, 8)));
+        WalkTo(Host.Tile(level.Objects["changeCube1"], new Vector3(0, 0, 8)));
         Assert.True(Host.StepUntil(() => base1.position == new Vector3(10, 10, 0)));
-        Assert.Equal(177, CubeLevel.AreaMask(level));
+        Assert.Equal(177, AreaMask());
 
-        CubeLevel.WalkTo(level, Host.Tile(level.Objects["changeCube3"], new Vector3(-8, 0, 8)));
+        WalkTo(Host.Tile(level.Objects["changeCube3"], new Vector3(-8, 0, 8)));
         Assert.True(Host.StepUntil(() => base2.position == new Vector3(-15, 0, 20) && base3.position == new Vector3(-30, 10, 5)));
-        Assert.Equal(209, CubeLevel.AreaMask(level));
+        Assert.Equal(209, AreaMask());
     }
 }

@@ -2,27 +2,27 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-// Level 13 (scene 12). Scene helpers: CubeLevel in ZScene8Tests.cs.
-public class ZScene9Tests : GameTest
+// Level 13 (scene 12): the rotating base and the sliding block.
+public class ZScene9Tests : LevelTest
 {
     // The lever turns the base a quarter step each time, 1 -> 2 -> 3 -> 4 -> 1, with the area
     // mask of each state.
     [Fact]
     public void LeverTurnsTheBaseThroughItsFourStates()
     {
-        Host.Level level = CubeLevel.Build(12);
-        CubeLevel.Handle(level);
+        Host.Level level = Build(12);
+        Handle(new Vector3(-8, 0, -4));
         Transform cube = level["rotateBase"];
         cube.rotation = Quaternion.Euler(0, 90, 0);
         Engine.Step(32);
-        Assert.Equal(137, CubeLevel.AreaMask(level));
+        Assert.Equal(137, AreaMask());
 
         (int state, float pitch, int mask)[] steps = { (2, 90, 17), (3, 180, 33), (4, 270, 193), (1, 360, 137) };
         foreach ((int state, float pitch, int mask) in steps)
         {
-            CubeLevel.Turn(level, state);
+            Turn(state);
             Assert.True(cube.rotation == Quaternion.Euler(pitch, 90, 0), cube.eulerAngles.ToString());
-            Assert.Equal(mask, CubeLevel.AreaMask(level));
+            Assert.Equal(mask, AreaMask());
         }
     }
 
@@ -36,13 +36,13 @@ public class ZScene9Tests : GameTest
     [InlineData("rotateTrigger", 1)]
     public void LeverIsBlockedOnTheStatesTiles(string field, int state)
     {
-        Host.Level level = CubeLevel.Build(12);
-        Transform handle = CubeLevel.Handle(level), cube = level["rotateBase"];
+        Host.Level level = Build(12);
+        Transform handle = Handle(new Vector3(-8, 0, -4)), cube = level["rotateBase"];
         typeof(ZScene9).GetField(field).SetValue(level.Script, new[] { level.StartTile });
         Engine.Step(32);
         for (int s = 2; s <= state; s++)
         {
-            CubeLevel.Turn(level, s);
+            Turn(s);
         }
         Quaternion before = cube.rotation;
 
@@ -50,7 +50,7 @@ public class ZScene9Tests : GameTest
         Engine.Step(3);
 
         Assert.True(handle.GetComponent<Animation>().IsPlaying("旋转把手"));
-        Assert.Equal(state, CubeLevel.Private(level, "rotateState"));
+        Assert.Equal(state, Get<int>("rotateState"));
         Assert.True(cube.rotation == before);
     }
 
@@ -59,15 +59,13 @@ public class ZScene9Tests : GameTest
     [Fact]
     public void ChangeCubeSlidesTheBlockAndOpensTheM1Links()
     {
-        Host.Level level = CubeLevel.Build(12);
-        ZScene9 script = (ZScene9)level.Script;
-        OffMeshLink linkM1 = CubeLevel.Link(level, "leftLinkM1");
-        script.leftBlueOffMeshlinkM1 = new[] { linkM1.transform };
+        Host.Level level = Build(12);
+        OffMeshLink linkM1 = Link("leftBlueOffMeshlinkM1");
         Engine.Step(32);
 
-        CubeLevel.WalkTo(level, Host.Tile(level.Objects["changeCube"], new Vector3(-8, 0, 0)));
+        WalkTo(Host.Tile(level.Objects["changeCube"], new Vector3(-8, 0, 0)));
         Assert.True(Host.StepUntil(() => level["moveBase"].position == new Vector3(25, 20, 15)));
-        CubeLevel.EnterView(level, 270, new Vector3(70, 30, 0), new Vector3(0, 270, 0));
+        Enter(270);
         Assert.True(linkM1.activated);
     }
 }
