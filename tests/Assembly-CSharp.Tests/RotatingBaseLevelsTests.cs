@@ -1,34 +1,26 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-// Levels 5-7 (scenes 5, 6, 7: ZScene5, ZScene6, ZScene7): play to the goal, the side views and
-// the rotating base that a release on its handle turns.
-public class RotatingBaseLevelsTests : GameTest
+// Levels 6-8 (scenes 5, 6, 7: ZScene5, ZScene6, ZScene7): the rotating base that a release on
+// its handle turns, and the routes that follow its state.
+public class RotatingBaseLevelsTests : LevelTest
 {
-    Host.Level level;
-
-    NavMeshAgent Agent => level.Player.GetComponent<NavMeshAgent>();
-
-    int State => (int)level.Script.GetType().GetField("rotateState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(level.Script);
+    int State => Get<int>("rotateState");
 
     // Scene N with the base in state 1's pose and the handle a layer-1 tile, after the tap gate.
-    void Build(int scene)
+    void BuildBase(int scene)
     {
-        level = Host.BuildLevel(scene);
-        level["rotateBase"].rotation = Quaternion.Euler(scene == 7 ? 0 : -90, 0, 0);
-        Host.Tile(level.Objects["rotatehandle"], new Vector3(8, 0, -8), 1);
+        Build(scene)["rotateBase"].rotation = Quaternion.Euler(scene == 7 ? 0 : -90, 0, 0);
+        Handle(new Vector3(8, 0, -8));
         Engine.Step(32);
     }
-
-    void Set(string field, params Transform[] tiles) => level.Script.GetType().GetField(field).SetValue(level.Script, tiles);
 
     // A release on the handle after a long press, so that the free view does not also walk the
     // player there (the handle's release needs no tap gate).
     void PressHandle()
     {
-        Host.Aim(level["rotatehandle"]);
+        Host.Aim(Scene["rotatehandle"]);
         Input.SetMouseButton(0, true);
         Engine.Step(40);
         Input.SetMouseButton(0, false);
@@ -59,38 +51,34 @@ public class RotatingBaseLevelsTests : GameTest
     [InlineData(7, 0, 180f, 0f, 20f, 70f, "frontRedRoad1", "frontRedRay1", "frontOffMeshlink1", 9, false)]
     public void SideViewGlidesOpensItsRouteAndDoubleClickRestores(int scene, int turns, float yaw, float x, float y, float z, string road, string ray, string link, int mask, bool open)
     {
-        Build(scene);
+        BuildBase(scene);
         for (int i = 0; i < turns; i++)
         {
             Turn();
         }
-        level.StartTile.gameObject.layer = 10;
+        Scene.StartTile.gameObject.layer = 10;
         Transform rayTile = Host.Tile("rayTile", new Vector3(-8, 0, 8));
-        OffMeshLink offMeshLink = new GameObject("link").AddComponent<OffMeshLink>();
-        offMeshLink.transform.SetParent(level["AllOffMeshLinkFather"]);
-        Set(road, level.StartTile);
+        OffMeshLink offMeshLink = Link(link);
+        Set(road, Scene.StartTile);
         Set(ray, rayTile);
-        Set(link, offMeshLink.transform);
-        Transform rig = level.Rig.transform;
-        rig.eulerAngles = new Vector3(40, yaw, 0);
-        Camera camera = level.Objects["playerCamera"].GetComponent<Camera>();
+        Rig.eulerAngles = new Vector3(40, yaw, 0);
         Engine.Step();
         Assert.False(offMeshLink.activated);
 
         DoubleClick();
         Engine.Step(60);
 
-        Assert.True(rig.position == new Vector3(x, y, z) && rig.eulerAngles == new Vector3(0, yaw, 0));
-        Assert.Equal(256, camera.cullingMask);
+        Assert.True(Rig.position == new Vector3(x, y, z) && Rig.eulerAngles == new Vector3(0, yaw, 0));
+        Assert.Equal(256, View.cullingMask);
         Assert.Equal(mask, Agent.areaMask);
         Assert.Equal(open, offMeshLink.activated);
         Host.Tap(rayTile);
-        Assert.Equal(open, Host.StepUntil(() => level.Player.position == rayTile.position, 300));
+        Assert.Equal(open, Host.StepUntil(() => Scene.Player.position == rayTile.position, 300));
 
         DoubleClick();
 
-        Assert.True(rig.position == new Vector3(0, 30, -30) && rig.eulerAngles == new Vector3(40, yaw, 0));
-        Assert.Equal(-1, camera.cullingMask);
+        Assert.True(Rig.position == new Vector3(0, 30, -30) && Rig.eulerAngles == new Vector3(40, yaw, 0));
+        Assert.Equal(-1, View.cullingMask);
     }
 
     // ZScene7's area mask follows the state: 9, 17, 33, 65 (states 1 to 4).
@@ -100,8 +88,8 @@ public class RotatingBaseLevelsTests : GameTest
     [InlineData(7, 0f, 360f, new[] { 17, 33, 65, 9 })]
     public void ReleaseOnTheHandleTurnsTheBaseOneQuarterStep(int scene, float pitch, float fullTurn, int[] masks)
     {
-        Build(scene);
-        Transform rotateBase = level["rotateBase"];
+        BuildBase(scene);
+        Transform rotateBase = Scene["rotateBase"];
 
         for (int step = 1; step <= 4; step++)
         {
@@ -124,19 +112,19 @@ public class RotatingBaseLevelsTests : GameTest
     [InlineData(7, "moveTrigger", 2)]
     public void StandingOnTheStatesTilesBlocksTheTurn(int scene, string field, int state)
     {
-        Build(scene);
+        BuildBase(scene);
         for (int i = 1; i < state; i++)
         {
             Turn();
         }
-        Set(field, level.StartTile);
-        Quaternion before = level["rotateBase"].rotation;
+        Set(field, Scene.StartTile);
+        Quaternion before = Scene["rotateBase"].rotation;
 
         PressHandle();
         Engine.Step(100);
 
-        Assert.True(level.Objects["rotatehandle"].GetComponent<Animation>().IsPlaying("旋转把手"));
-        Assert.True(level["rotateBase"].rotation == before);
+        Assert.True(Scene.Objects["rotatehandle"].GetComponent<Animation>().IsPlaying("旋转把手"));
+        Assert.True(Scene["rotateBase"].rotation == before);
         Assert.Equal(state, State);
     }
 
@@ -153,19 +141,19 @@ public class RotatingBaseLevelsTests : GameTest
     [InlineData(1, 212)]
     public void ZScene5BackSpecialTileWhitensInStatesTwoAndFour(int turns, int red)
     {
-        Build(5);
+        BuildBase(5);
         for (int i = 0; i < turns; i++)
         {
             Turn();
         }
-        level.StartTile.gameObject.layer = 10;
-        Set("backRedRoad", level.StartTile);
-        Set("backSpecial", level.StartTile);
+        Scene.StartTile.gameObject.layer = 10;
+        Set("backRedRoad", Scene.StartTile);
+        Set("backSpecial", Scene.StartTile);
 
         DoubleClick();
         Engine.Step(60);
 
-        Assert.Equal(red / 255f, level.Player.Find("Line001").GetComponent<MeshRenderer>().material.color.r);
+        Assert.Equal(red / 255f, Scene.Player.Find("Line001").GetComponent<MeshRenderer>().material.color.r);
     }
 
     [Theory]
@@ -173,7 +161,7 @@ public class RotatingBaseLevelsTests : GameTest
     [InlineData(3, true)]
     public void ZScene6SpecialPositionTileLeadsToItsFirstChildInStateFour(int turns, bool toChild)
     {
-        Build(6);
+        BuildBase(6);
         Transform special = Host.Tile("special", new Vector3(-8, 0, 8));
         special.tag = "SpecialPosition";
         Transform child = new GameObject("child").transform;
