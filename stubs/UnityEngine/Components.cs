@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Material material { get; set; } = new Material();
     }
 
