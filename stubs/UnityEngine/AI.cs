@@ -104,9 +104,9 @@ namespace UnityEngine.AI
                 {
                     continue;
                 }
-                if (Near(here, link.startTransform) || Near(here, link.endTransform))
+                bool atStart = Near(here, link.startTransform);
+                if (atStart || Near(here, link.endTransform))
                 {
-                    bool atStart = Near(here, link.startTransform);
                     data.startPos = atStart ? link.startTransform.position : link.endTransform.position;
                     data.endPos = atStart ? link.endTransform.position : link.startTransform.position;
                     return link;

@@ -39,8 +39,7 @@ public class JiaoChen1Tests : LevelTest
         Assert.Equal("firstTxt", Shown(level));
         Assert.True(Played(level, "firstCube", "cubeFlash"));
 
-        Host.Tap(firstCube);
-        Assert.True(Host.StepUntil(() => level.Player.position == firstCube.position));
+        WalkTo(firstCube);
         Assert.Equal("secondTxt image", Shown(level));
         Assert.True(Played(level, "image", "挪动屏幕"));
 
@@ -62,8 +61,7 @@ public class JiaoChen1Tests : LevelTest
 
         Assert.True(Host.StepUntil(() => rig.position == new Vector3(0, 15, 50) && rig.eulerAngles == new Vector3(0, 180, 0)));
         Engine.Step(32);
-        Host.Tap(secondCube);
-        Assert.True(Host.StepUntil(() => level.Player.position == secondCube.position));
+        WalkTo(secondCube);
         Assert.Equal("fifthTxt image", Shown(level));
 
         DoubleClickOn(secondCube);

@@ -40,13 +40,19 @@ public abstract class LevelTest : GameTest
         return o.AddComponent<OffMeshLink>();
     }
 
+    // A double click aimed above every tile, so its first release walks nowhere.
+    protected static void DoubleClick()
+    {
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height, 0);
+        Host.DoubleClick();
+    }
+
     // Double-clicks (aimed at the sky) with the rig at the given yaw and steps until the rig's
     // pose holds still.
     protected void Enter(float yaw)
     {
         Rig.eulerAngles = new Vector3(40, yaw, 0);
-        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height, 0);
-        Host.DoubleClick();
+        DoubleClick();
         Assert.True(Host.StepUntil(() =>
         {
             Vector3 p = Rig.position, e = Rig.eulerAngles;
@@ -139,8 +145,7 @@ public abstract class LevelTest : GameTest
         Engine.Step();
         Assert.False(opened.activated);
 
-        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height, 0);
-        Host.DoubleClick();
+        DoubleClick();
         Assert.Equal(256, View.cullingMask);
         Assert.True(Host.StepUntil(() => Rig.position == position && Rig.eulerAngles == new Vector3(0, poseYaw, 0), 400));
         Engine.Step(32);

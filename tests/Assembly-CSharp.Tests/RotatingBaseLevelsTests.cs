@@ -34,13 +34,6 @@ public class RotatingBaseLevelsTests : LevelTest
         Assert.True(Host.StepUntil(() => State != state));
     }
 
-    // Aimed above every tile, so the first release walks nowhere.
-    static void DoubleClick()
-    {
-        Input.mousePosition = new Vector3(0, Screen.height, 0);
-        Host.DoubleClick();
-    }
-
     // Routes that follow the base's state (ZScene6's left route in states 2 and 4, its right
     // route of state 1, ZScene7's second front route in state 3 only).
     [Theory]
