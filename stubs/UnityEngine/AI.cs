@@ -1,6 +1,6 @@
 // Stand-in for Unity's navigation (UnityEngine.AI): no navmesh. An agent walks straight to its
-// destination, and stands on an off-mesh link within 1 unit of one of its ends. Own code,
-// written from what the scripts in src/ call. Not Unity.
+// destination, and is on an off-mesh link while it walks toward the far side from within 1 unit
+// of one of its ends. Own code, written from what the scripts in src/ call. Not Unity.
 using System.Linq;
 
 namespace UnityEngine.AI
@@ -105,10 +105,11 @@ namespace UnityEngine.AI
                     continue;
                 }
                 bool atStart = Near(here, link.startTransform);
-                if (atStart || Near(here, link.endTransform))
+                Transform near = atStart ? link.startTransform : link.endTransform, far = atStart ? link.endTransform : link.startTransform;
+                if (hasDestination && Near(here, near) && Vector3.Distance(destination, far.position) <= Vector3.Distance(destination, near.position))
                 {
-                    data.startPos = atStart ? link.startTransform.position : link.endTransform.position;
-                    data.endPos = atStart ? link.endTransform.position : link.startTransform.position;
+                    data.startPos = near.position;
+                    data.endPos = far.position;
                     return link;
                 }
             }

@@ -128,9 +128,10 @@ public abstract class LevelTest : GameTest
 
     // Views: a double click with the rig's yaw in the side's range draws only layer 8 and glides
     // the rig to the side's pose, where the agent keeps to the side's area mask (-1 where the
-    // script sets none); standing on the side's road opens its link; a tap on the ray
-    // tile is refused while the floor is the other colour and walks the player there once it is
-    // the route's (10 red, 11 blue); a second double click draws every layer and restores the
+    // script sets none); standing on the side's road opens its link, and the player stays there;
+    // a tap on the ray tile is refused while the floor is the other colour and, once it is the
+    // route's (10 red, 11 blue), walks the player there across the link (its far end off the
+    // straight way); a second double click draws every layer and restores the
     // free pose, and the free view closes the link again.
     protected void CheckViews(int scene, float yaw, Vector3 position, float poseYaw, string road, string link, string ray, int layer, int areaMask)
     {
@@ -138,6 +139,9 @@ public abstract class LevelTest : GameTest
         Scene.StartTile.gameObject.layer = 21 - layer;
         Set(road, Scene.StartTile);
         OffMeshLink opened = Link(link);
+        opened.startTransform = Scene.StartTile;
+        opened.endTransform = new GameObject("end").transform;
+        opened.endTransform.position = Quaternion.Euler(0, poseYaw, 0) * new Vector3(3, 0, 1.5f);
         Transform target = Host.Tile("ray", Quaternion.Euler(0, poseYaw, 0) * new Vector3(4, 0, 0), layer);
         Set(ray, target);
         Rig.eulerAngles = new Vector3(40, yaw, 0);
@@ -151,13 +155,15 @@ public abstract class LevelTest : GameTest
         Engine.Step(32);
         Assert.Equal(areaMask, Agent.areaMask);
         Assert.True(opened.activated);
+        Assert.Equal(Scene.StartTile.position, Scene.Player.position);
         Host.Tap(target);
         Assert.False(Marker.activeSelf);
         Scene.StartTile.gameObject.layer = layer;
         Engine.Step(20);
         Host.Tap(target);
         Assert.True(Marker.activeSelf);
-        Assert.True(Host.StepUntil(() => Scene.Player.position == target.position));
+        bool crossed = false;
+        Assert.True(Host.StepUntil(() => (crossed |= Vector3.Distance(Scene.Player.position, opened.endTransform.position) < 0.1f) && Scene.Player.position == target.position));
 
         Engine.Step(20);
         Host.DoubleClick();

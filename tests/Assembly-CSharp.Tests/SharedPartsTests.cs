@@ -64,7 +64,7 @@ public class SharedPartsTests : GameTest
     // The camera rig with Total and MouseClick, as BuildLevel places a level's rig, looking at
     // target from yaw 0; the player on a floor tile at the origin.
     Total rig;
-    Transform player, target, jumpPoint;
+    Transform player, target, jumpPoint, floor;
     Camera camera;
 
     void BuildRig()
@@ -85,7 +85,7 @@ public class SharedPartsTests : GameTest
         GameObject c = new GameObject("playerCamera") { tag = "MainCamera" };
         camera = c.AddComponent<Camera>();
         rig.playerCamera = c.transform;
-        Host.Tile("floor", Vector3.zero);
+        floor = Host.Tile("floor", Vector3.zero);
     }
 
     static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 1e-3f;
@@ -151,9 +151,11 @@ public class SharedPartsTests : GameTest
     }
 
     [Fact]
-    public void JumpLinkInASideViewTakesThePlayerAcrossAndWaits()
+    public void JumpLinkInASideViewTakesThePlayerAcrossOnATapPastItAndWaits()
     {
         BuildRig();
+        floor.gameObject.layer = 10;
+        Transform past = Host.Tile("past", new Vector3(14, 0, 0), 10);
         OffMeshLink link = new GameObject("link").AddComponent<OffMeshLink>();
         link.transform.SetParent(jumpPoint);
         link.startTransform = new GameObject("start").transform;
@@ -164,10 +166,12 @@ public class SharedPartsTests : GameTest
 
         Host.DoubleClick();
         Assert.True(link.activated);
-        Assert.True(Host.StepUntil(() => player.position != Vector3.zero, 100));
+        Engine.Step(60);
+        Assert.Equal(Vector3.zero, player.position);
 
-        Assert.Equal(50, Engine.frameCount);
-        Assert.True(Near(player.position, new Vector3(10, 5, 0)), player.position.ToString());
+        // Across on the release frame, where the walk on toward the tile starts.
+        Host.Tap(past);
+        Assert.True(Vector3.Distance(player.position, new Vector3(10, 5, 0)) < 0.1f, player.position.ToString());
         Assert.Equal(50, typeof(Total).GetField("time", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rig));
     }
 }
