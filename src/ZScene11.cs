@@ -374,6 +374,7 @@ public class ZScene11 : MonoBehaviour
                     
                     if(ContainRoad(backBlueRoad1))
                     {
+                        OpenOffMeshLink(backBlueOffMeshLink1);
                         OffMeshLinkTp();
                         
                         if(ContainColour(hitPosition,backBlueRay1))

@@ -413,9 +413,7 @@ public class ZScene5 : MonoBehaviour
                     }
                     else
                     {
-                        // Unlike the other views, this tests rightSpecial, not rightRedRoad,
-                        // before whitening.
-                        if (ContainRoad(rightSpecial) == false)
+                        if (ContainRoad(rightRedRoad) == false)
                         {
                             ChangeWhite();
                         }

@@ -149,6 +149,24 @@ public class RotatingBaseLevelsTests : LevelTest
         Assert.Equal(red / 255f, Scene.Player.Find("Line001").GetComponent<MeshRenderer>().material.color.r);
     }
 
+    // The mended slip: the right view whitened the marker off rightSpecial, not off rightRedRoad.
+    [Theory]
+    [InlineData(true, 229)]
+    [InlineData(false, 212)]
+    public void ZScene5RightViewKeepsTheMarkerRedOnlyOnItsRedRoad(bool onRoad, int red)
+    {
+        BuildBase(5);
+        Scene.StartTile.gameObject.layer = 10;
+        if (onRoad)
+        {
+            Set("rightRedRoad", Scene.StartTile);
+        }
+
+        Enter(90);
+
+        Assert.Equal(red / 255f, Scene.Player.Find("Line001").GetComponent<MeshRenderer>().material.color.r);
+    }
+
     [Theory]
     [InlineData(0, false)]
     [InlineData(3, true)]

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Every level's side views, one route each (ZScene4's front and ZScene12's red and blue routes
-// each a case): see LevelTest.CheckViews.
+// Every level's side views, one route each (ZScene4's front, ZScene11's left and back, and
+// ZScene12's red and blue routes each a case): see LevelTest.CheckViews.
 public class ViewsTests : LevelTest
 {
     [Theory]
@@ -16,6 +16,7 @@ public class ViewsTests : LevelTest
     [InlineData(7, 0, 0, 20, -70, 0, "backRedRoad", "backOffMeshlink1", "backRedRay", 10, 9)]
     [InlineData(8, 0, 0, 20, -70, 0, "backRedRoad", "backOffMeshlink", "backRedRay", 10, -1)]
     [InlineData(9, 270, 70, 0, 0, 270, "leftRedRoad1", "leftRedOffMeshlink1", "leftRedRay1", 10, -1)]
+    [InlineData(9, 0, 0, 0, -70, 0, "backBlueRoad1", "backBlueOffMeshLink1", "backBlueRay1", 11, -1)]
     [InlineData(10, 180, 10, 10, 70, 180, "frontBlueRoadNotM1", "frontBlueOffMeshlinkNotM1", "frontBlueRayNotM1", 11, 201)]
     [InlineData(11, 180, 0, 5, 100, 180, "frontRedRoad1", "frontRedOffMeshLink1", "frontRedRay1", 10, 417)]
     [InlineData(12, 270, 70, 30, 0, 270, "leftBlueRoad1", "leftBlueOffMeshlink1", "leftBlueRay1", 11, 137)]
