@@ -98,6 +98,10 @@ namespace UnityEngine.AI
             {
                 completed = null;
             }
+            if (!hasDestination)
+            {
+                return null;
+            }
             foreach (OffMeshLink link in Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<OffMeshLink>()))
             {
                 if (link == completed || !link.enabled || !link.activated || link.startTransform == null || link.endTransform == null)
@@ -106,7 +110,7 @@ namespace UnityEngine.AI
                 }
                 bool atStart = Near(here, link.startTransform);
                 Transform near = atStart ? link.startTransform : link.endTransform, far = atStart ? link.endTransform : link.startTransform;
-                if (hasDestination && Near(here, near) && Vector3.Distance(destination, far.position) <= Vector3.Distance(destination, near.position))
+                if ((atStart || Near(here, link.endTransform)) && Vector3.Distance(destination, far.position) <= Vector3.Distance(destination, near.position))
                 {
                     data.startPos = near.position;
                     data.endPos = far.position;
