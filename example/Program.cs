@@ -14,7 +14,7 @@ public static class Program
         int scene = args.Length > 0 ? int.Parse(args[0]) : 1;
         string folder = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "puzzle-example");
         Directory.CreateDirectory(folder);
-        Application.persistentDataPath = folder + Path.DirectorySeparatorChar;
+        Application.persistentDataPath = folder;
 
         Engine.Reset();
         GameObject menu = null;
@@ -47,7 +47,7 @@ public static class Program
         Host.Tap(level["finalPoint"]);
         bool cleared = Host.StepUntil(() => level.Objects["panel"].activeSelf);
         Console.WriteLine(cleared ? "The goal is reached: the panel shows." : "The goal was not reached.");
-        Console.WriteLine("Save: " + File.ReadAllText(Application.persistentDataPath + "Level.txt"));
+        Console.WriteLine("Save: " + File.ReadAllText(Path.Combine(folder, "Level.txt")));
 
         choose.StartScene();
         Engine.Step();

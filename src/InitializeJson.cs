@@ -37,9 +37,9 @@ public class InitializeJson : MonoBehaviour
 
     void Awake()
     {
-        // The file name is appended with no separator. The read below builds the same string, so
+        // The file sits inside persistentDataPath. The read below builds the same string, so
         // both must change together.
-        FileInfo t = new FileInfo(Application.persistentDataPath + "Level.txt");
+        FileInfo t = new FileInfo(Application.persistentDataPath + "/Level.txt");
         // On first run, defaults are written: level1 is 1 and every other field is 0. level18 is
         // not set and keeps the int default of 0.
         if (!t.Exists)
@@ -78,7 +78,7 @@ public class InitializeJson : MonoBehaviour
         if (t.Exists)
         {
             //读取
-            StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt");
+            StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
             string data = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();

@@ -218,21 +218,21 @@ public class JiaoChen1 : MonoBehaviour
             switch (partNum)
             {
                 case 1:
-                    if (hitColour.collider.transform.name == firstCube.name)
+                    if (hitColour.collider?.transform.name == firstCube.name)
                     {
                     print(132);
 
                     firstTxt.SetActive(false);
                         partNum = 2;
                     }
-                if (sceneNum == "freedom" && hitColour.collider.transform.name != firstCube.name)
+                if (sceneNum == "freedom" && hitColour.collider?.transform.name != firstCube.name)
                 {
                     firstCubeAnim.Play("cubeFlash");
                     firstTxt.SetActive(true);
                 }
                 break;
                 case 2:
-                    if (hitColour.collider.transform.name == whiteCube1.name || hitColour.collider.transform.name == whiteCube2.name)
+                    if (hitColour.collider?.transform.name == whiteCube1.name || hitColour.collider?.transform.name == whiteCube2.name)
                     {
                     image.SetActive(false);
                         partNum = 1;
@@ -279,7 +279,7 @@ public class JiaoChen1 : MonoBehaviour
                     // lock off the cube sends the hints back to step 2.
                     if (sceneNum == "front")
                     {
-                        if (hitColour.collider.transform.name != secondCube.name)
+                        if (hitColour.collider?.transform.name != secondCube.name)
                         {
                         image.SetActive(false);
                         forthTxt.SetActive(true);
@@ -295,7 +295,7 @@ public class JiaoChen1 : MonoBehaviour
                     }
                     else
                     {
-                        if (hitColour.collider.transform.name != secondCube.name)
+                        if (hitColour.collider?.transform.name != secondCube.name)
                         {
                             fifthTxt.SetActive(false);
                             forthTxt.SetActive(false);
@@ -372,8 +372,13 @@ public class JiaoChen1 : MonoBehaviour
                 position = transform.position;
                 angle = transform.eulerAngles;
                 // If the pitch falls outside the allowed range, Status leaves sceneNum as
-                // "freedom" and the toggle changes only the mask and the stored pose.
+                // "freedom" and the toggle changes only the stored pose.
                 Status();
+                // A pitch that picks no side keeps the free view with every layer.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                }
             }
             else
             {
@@ -659,12 +664,12 @@ public class JiaoChen1 : MonoBehaviour
 
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
-                if ((transform.eulerAngles.y >= 180) && (transform.eulerAngles.y < 215))
+                if ((transform.eulerAngles.y >= 180) && (transform.eulerAngles.y < 225))
                 {
 
                     transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
                 }
-                if ((transform.eulerAngles.y >= 215) && (transform.eulerAngles.y < 270))
+                if ((transform.eulerAngles.y >= 225) && (transform.eulerAngles.y < 270))
                 {
 
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
@@ -986,12 +991,12 @@ public class JiaoChen1 : MonoBehaviour
         {
             if (hitColour.transform == finalPoint)
             {
-                // The path is persistentDataPath joined directly to "Level.txt", with no
-                // separator. The file must already exist, since it is read before being rewritten.
-                FileInfo fi = new FileInfo(Application.persistentDataPath + "Level.txt");
+                // The file is Level.txt inside persistentDataPath. It must already exist, since it
+                // is read before being rewritten.
+                FileInfo fi = new FileInfo(Application.persistentDataPath + "/Level.txt");
                     panel.SetActive(true);
 
-                StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt");//读取配置
+                StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");//读取配置
                 string json = sr.ReadToEnd();
                 sr.Close();
                 sr.Dispose();

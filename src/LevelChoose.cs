@@ -22,10 +22,10 @@ void Start()
     // Initialize the Ads service:
     Advertisement.Initialize (gameId, testMode);
 		//庫啟動時讀取玩家過關情況
-		file = new System.IO.FileInfo (Application.persistentDataPath+"Level.txt");
+		file = new System.IO.FileInfo (Application.persistentDataPath+"/Level.txt");
 		// The save file must already exist when this scene starts, or StreamReader throws
 		// FileNotFoundException and rlevel stays at its default values.
-		StreamReader readFile = new StreamReader(Application.persistentDataPath+"Level.txt");
+		StreamReader readFile = new StreamReader(Application.persistentDataPath+"/Level.txt");
 		string str = readFile.ReadToEnd();
 		readFile.Close();readFile.Dispose();
 		// FromJson builds a new Level, so fields missing from the file take their default values,

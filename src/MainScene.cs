@@ -21,7 +21,7 @@ public GameObject frontPanel;
 void Start()
 	{
 //初始化選單，讀進存檔
-		StreamReader readFile = new StreamReader(Application.persistentDataPath+"Level.txt");
+		StreamReader readFile = new StreamReader(Application.persistentDataPath+"/Level.txt");
 		string str = readFile.ReadToEnd();
 		readFile.Close();
 		readFile.Dispose();

@@ -258,7 +258,7 @@ public class Total : MonoBehaviour
             sceneNum = "right";
 
         }
-        if (transform.eulerAngles.x >= 60)
+        if (transform.eulerAngles.x >= 60 && transform.eulerAngles.x < 180)
         {
             sceneNum = "top";
 
@@ -303,8 +303,7 @@ public class Total : MonoBehaviour
         else
         {
             // When the mouse is released and pitch is 75 or less, yaw is nudged by rotateSpeed
-            // toward the nearest multiple of 90°, e.g. 100 moves down toward 90. The 180 band ends
-            // at 215 rather than 225.
+            // toward the nearest multiple of 90°, e.g. 100 moves down toward 90.
             if (transform.eulerAngles.x <= 75)
             {
 
@@ -338,13 +337,13 @@ public class Total : MonoBehaviour
 
                 }
 
-                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
                 {
                     transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
 
                 }
 
-                if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+                if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }

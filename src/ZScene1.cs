@@ -208,6 +208,12 @@ public class ZScene1 : MonoBehaviour
                 position = this.transform.position;
                 angle = this.transform.eulerAngles;
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
             }
             else
             {
@@ -506,13 +512,13 @@ public class ZScene1 : MonoBehaviour
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
-                // The split between turning back to 180 and on to 270 is at 215, not 225.
-                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+                // The split between turning back to 180 and on to 270 is at 225.
+                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
                 {
                     transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
                 }
                 //（225-315）度
-                if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+                if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
@@ -529,7 +535,7 @@ public class ZScene1 : MonoBehaviour
     void Status()
     {
         // Between 75 and 180 degrees the camera looks too steeply down for any side. In that case
-        // sceneNum stays "freedom" even though the triggers were just closed.
+        // sceneNum stays "freedom" and Update turns the triggers back on.
         if (transform.eulerAngles.x <= 75 || transform.eulerAngles.x > 180)
         {
             //前场景
@@ -797,7 +803,7 @@ public class ZScene1 : MonoBehaviour
     void FinalTarget()
     {
         //获取txt文件
-        FileInfo f = new FileInfo((Application.persistentDataPath + "Level.txt"));
+        FileInfo f = new FileInfo((Application.persistentDataPath + "/Level.txt"));
 
         // This runs every frame while the player stands on finalPoint, so the panel is shown and
         // the file is read and rewritten on each of those frames.
@@ -807,7 +813,7 @@ public class ZScene1 : MonoBehaviour
             {
                 panel.SetActive(true);
                 //获取txt
-                StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string msg = sr.ReadToEnd();
                 sr.Close(); sr.Dispose();
                 //以系统自带的json格式来解读txt读出来的数值

@@ -261,6 +261,12 @@ public class ZScene10 : MonoBehaviour
 				angle = this.transform.eulerAngles;
 				CloseAllTrigger(AllTrigerFather);
 				Status();
+				// A pitch that picks no side keeps the free view: every layer, and the triggers on.
+				if(sceneNum == "freedom")
+				{
+					playerCamera.GetComponent<Camera>().cullingMask = -1;
+					OpenAllTrigger(AllTrigerFather);
+				}
 			}
 			else 
 			{
@@ -526,7 +532,7 @@ public class ZScene10 : MonoBehaviour
 			}
 		}
 		// With no drag in progress, the camera eases yaw toward the nearest multiple of 90 by
-		// rotateSpeed each frame. The 180–215 and 215–270 bands put that boundary at 215, not 225.
+		// rotateSpeed each frame.
 		if(transform.eulerAngles.x <= 75 || transform.eulerAngles.x > 180)
 		{
 			if(transform.eulerAngles.y < 45 && transform.eulerAngles.y >= 0)
@@ -549,11 +555,11 @@ public class ZScene10 : MonoBehaviour
 			{
 				transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
 			}
-			if(transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+			if(transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
 			{
 				transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
 			}
-			if(transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+			if(transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
 			{
 				transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
 			}
@@ -1018,15 +1024,15 @@ public class ZScene10 : MonoBehaviour
 	private void FinalTarget()
 	{
 		// Runs every frame while the player stands on the goal, so the file is read and rewritten
-		// repeatedly. The path has no separator after persistentDataPath. The file must already
-		// exist, or StreamReader throws.
+		// repeatedly. The file is Level.txt inside persistentDataPath. It must already exist, or
+		// StreamReader throws.
 		if(hitColour.transform != null && hitColour.transform == finalPoint)
 		{
-			var file = new FileInfo(Application.persistentDataPath + "Level.txt");
+			var file = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
 			panel.SetActive(true);
 
-			var sr = new StreamReader(Application.persistentDataPath + "Level.txt");
+			var sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
 
 			var hello = sr.ReadToEnd();
 

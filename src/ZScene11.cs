@@ -239,8 +239,14 @@ public class ZScene11 : MonoBehaviour
                 angle = transform.eulerAngles;
                 CloseAllTrigger(AllTrigerFather);
                 // Status picks the side from the current yaw. If the pitch is between 75 and 180
-                // degrees, sceneNum stays "freedom" while the triggers stay closed.
+                // degrees, sceneNum stays "freedom".
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
                
             }
             else
@@ -558,14 +564,13 @@ public class ZScene11 : MonoBehaviour
             }
 
 
-            // This boundary is 215, not 225, so a yaw between 215 and 225 turns toward 270 even
-            // though Status treats that range as "front".
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            // This boundary is 225, where Status splits "front" from "left".
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
@@ -996,14 +1001,13 @@ public class ZScene11 : MonoBehaviour
         if(hitColour.transform!= null&&hitColour.transform == finalPoint)
         {
                 
-            // The path has no separator, so the file sits beside the persistent folder under a
-            // combined name.
-            FileInfo t = new FileInfo(Application.persistentDataPath + "Level.txt");
+            // The file is Level.txt inside the persistent folder.
+            FileInfo t = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
             panel.SetActive(true);
 
             // The file must already exist. The read occurs before CreateText truncates the file.
-            StreamReader sr_1 = new StreamReader(Application.persistentDataPath + "Level.txt");
+            StreamReader sr_1 = new StreamReader(Application.persistentDataPath + "/Level.txt");
         
                 string json = sr_1.ReadToEnd ();
 

@@ -311,10 +311,16 @@ public class ZScene12 : MonoBehaviour
 
                 // The orbit-mode triggers are switched off before Status chooses a side. If the
                 // pitch lies between 75 and 180, Status picks nothing and the mode stays
-                // "freedom", so on the next frame the off-mesh links are closed again.
+                // "freedom".
                 CloseAllTrigger(AllTrigerFather);
 
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
                 
             }
             else //否则就回到原处
@@ -635,8 +641,7 @@ public class ZScene12 : MonoBehaviour
         else
         {
             // When not dragging, the rig drifts by rotateSpeed each frame toward the nearest yaw
-            // of 0, 90, 180 or 270. Each 45-degree sector turns toward its own multiple of 90. The
-            // split at 215 rather than 225 makes 215–225 drift toward 270.
+            // of 0, 90, 180 or 270. Each 45-degree sector turns toward its own multiple of 90.
             if (transform.eulerAngles.y < 45 && transform.eulerAngles.y >= 0)
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
@@ -659,12 +664,12 @@ public class ZScene12 : MonoBehaviour
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
 
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
@@ -1088,14 +1093,14 @@ public class ZScene12 : MonoBehaviour
     private void FinalTarget()
     {
         // Runs every frame while the player stands on the goal tile, so the file is read and
-        // written again on each of those frames. The path joins persistentDataPath and "Level.txt"
-        // with no separator. A missing file throws here, and an empty one makes FromJson return
-        // null, which throws on level15.
+        // written again on each of those frames. The file is Level.txt inside persistentDataPath.
+        // A missing file throws here, and an empty one makes FromJson return null, which throws
+        // on level15.
         if (hitColour.transform != null && hitColour.transform == finalPoint)
         {
-            FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+            FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
             panel.SetActive(true);
-            StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt"); //读的路径是绝对路径
+            StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt"); //读的路径是绝对路径
             string s = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();

@@ -327,6 +327,12 @@ public class ZScene13 : MonoBehaviour
                     angle = transform.eulerAngles;
                     CloseAllTrigger(AllTrigerFather);
                     Status();
+                    // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                    if (sceneNum == "freedom")
+                    {
+                        playerCamera.GetComponent<Camera>().cullingMask = -1;
+                        OpenAllTrigger(AllTrigerFather);
+                    }
                 }
                 else
                 {
@@ -777,8 +783,7 @@ public class ZScene13 : MonoBehaviour
 
         // Without a drag, each branch nudges yaw by rotateSpeed per frame toward the nearest
         // multiple of 90. For example, at a yaw of 100 it turns down toward 90, and at 140 it
-        // turns up toward 180. The 180 band ends at 215, so yaw between 215 and 225 settles toward
-        // 270.
+        // turns up toward 180. The 180 band ends at 225.
         if (transform.eulerAngles.y < 45 && transform.eulerAngles.y >= 0)
         {
             transform.RotateAround(target.transform.position , Vector3.down, rotateSpeed);
@@ -804,11 +809,11 @@ public class ZScene13 : MonoBehaviour
             transform.RotateAround(target.transform.position , Vector3.up, rotateSpeed);
         }
 
-        if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+        if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
         {
             transform.RotateAround(target.transform.position , Vector3.down, rotateSpeed);
         }
-        if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+        if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
         {
             transform.RotateAround(target.transform.position , Vector3.up, rotateSpeed);
         }
@@ -1279,12 +1284,12 @@ public class ZScene13 : MonoBehaviour
         {
             
             
-            // The file name is appended to persistentDataPath with no separator. Reading and
-            // writing must both use this exact string to hit the same file. StreamReader throws if
-            // the file does not exist yet.
-            FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+            // The file is Level.txt inside persistentDataPath. Reading and writing must both use
+            // this exact string to hit the same file. StreamReader throws if the file does not
+            // exist yet.
+            FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
             panel.SetActive(true);
-            StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+            StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
      
             string jsonConfig = reader.ReadToEnd(); // jsonConfig JSON文本
             reader.Close();

@@ -294,8 +294,14 @@ public class ZScene14 : MonoBehaviour
                 angle = this.transform.eulerAngles;
                 CloseAllTrigger(AllTrigerFather);
                 // Status chooses the face from the current yaw. If the pitch is outside its range,
-                // sceneNum stays "freedom" even though the triggers were just closed.
+                // sceneNum stays "freedom".
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
             }
             else
             {
@@ -647,10 +653,10 @@ public class ZScene14 : MonoBehaviour
         if (hitColour.transform != null && hitColour.transform == finalPoint)
         {
             //filepath为path的变量名
-            string filePath = Application.persistentDataPath + "Level.txt";
+            string filePath = Application.persistentDataPath + "/Level.txt";
             FileInfo fileInfo = new FileInfo(filePath);
             panel.SetActive(true);
-            StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+            StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
             //字符串
             string readjson = reader.ReadToEnd();
             reader.Close();
@@ -1120,11 +1126,11 @@ public class ZScene14 : MonoBehaviour
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }

@@ -327,6 +327,12 @@ public class ZScene15 : MonoBehaviour
                 {
                     Status();
                 }
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
 
             }
             else
@@ -764,11 +770,11 @@ public class ZScene15 : MonoBehaviour
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 180f && transform.eulerAngles.y < 215f)
+            if (transform.eulerAngles.y >= 180f && transform.eulerAngles.y < 225f)
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215f && transform.eulerAngles.y < 270f)
+            if (transform.eulerAngles.y >= 225f && transform.eulerAngles.y < 270f)
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
@@ -1236,9 +1242,9 @@ public class ZScene15 : MonoBehaviour
             {
                 // While the player stands on finalPoint, this runs every frame: it shows the
                 // panel, reads the saved JSON, sets level17 to 1 and writes the file back.
-                FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+                FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
                 panel.SetActive(true);
-                StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();

@@ -289,9 +289,14 @@ public class ZScene16 : MonoBehaviour
                 angle = transform.eulerAngles;
                 CloseAllTrigger(AllTrigerFather);
                 // Status only sets sceneNum when pitch is 75 or less, or above 180. When looking
-                // nearly straight down the double-tap still hides layers but stays in "freedom";
-                // the next double-tap then restores layers.
+                // nearly straight down the double-tap stays in "freedom".
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = ~0;
+                    OpenAllTrigger(AllTrigerFather);
+                }
             }
             else
             {
@@ -746,11 +751,11 @@ public class ZScene16 : MonoBehaviour
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
@@ -1253,12 +1258,12 @@ public class ZScene16 : MonoBehaviour
         // written again each frame.
         if (hitColour.transform!=null&&hitColour.transform==finalPoint)
         {
-            // The path is joined with no separator, so the file sits next to the data folder, not
-            // inside it. The reader and the writer both use this same path.
-            FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+            // The file is Level.txt inside the data folder. The reader and the writer both use
+            // this same path.
+            FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
             panel.SetActive(true);
             //读取level.txt
-            StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt");
+            StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
             string json = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();

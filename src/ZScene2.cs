@@ -191,9 +191,14 @@ public class ZScene2 : MonoBehaviour
                 // exactly.
                 position = transform.position;
                 angle = transform.eulerAngles;
-                // Status may leave sceneNum at "freedom" if the pitch is outside its range. The
-                // triggers stay closed in that case.
+                // Status may leave sceneNum at "freedom" if the pitch is outside its range.
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
             }
             else
             {
@@ -438,8 +443,7 @@ public class ZScene2 : MonoBehaviour
         else
         {
             // With no drag, yaw drifts by rotateSpeed per frame toward the nearest of 0/360, 90,
-            // 180 and 270. Each band turns toward its own multiple of 90. The split between 180
-            // and 270 sits at 215 rather than 225.
+            // 180 and 270. Each band turns toward its own multiple of 90.
             if (transform.eulerAngles.x <= 75 || transform.eulerAngles.x > 180)
             {
                 if (transform.eulerAngles.y < 45 && transform.eulerAngles.y >= 0)
@@ -462,11 +466,11 @@ public class ZScene2 : MonoBehaviour
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
-                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
                 {
                     transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
                 }
-                if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+                if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
@@ -778,9 +782,9 @@ public class ZScene2 : MonoBehaviour
         {
             if (hitColour.transform == finalPoint)
             {
-                FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+                FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
                 panel.SetActive(true);
-                StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string info = sr.ReadToEnd();
                 sr.Close();
                 sr.Dispose();

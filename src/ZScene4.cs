@@ -140,7 +140,7 @@ public class ZScene4 : MonoBehaviour {
         // drives the side-view road checks, the repeat points, the colour changes and the goal
         // check.
         Physics.Linecast(player.transform.position - 1 * Vector3.up, player.transform.position - 10 * Vector3.up, out hitColour, -1);
-        print(hitColour.transform.name);
+        print(hitColour.transform?.name);
         playerCamera.transform.position = transform.position;
         playerCamera.transform.eulerAngles = transform.eulerAngles;
         light.transform.position = transform.position;
@@ -189,6 +189,10 @@ public class ZScene4 : MonoBehaviour {
                 // Status leaves sceneNum as "freedom" when the pitch is between 75 and 180
                 // degrees, so a steep downward view never enters a side view.
                 Status();
+                // A pitch that picks no side keeps the free view with every layer.
+                if (sceneNum == "freedom") {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                }
 
             }
             else {
@@ -396,11 +400,11 @@ public class ZScene4 : MonoBehaviour {
             if(transform.eulerAngles.y >= 135f && transform.eulerAngles.y < 180) {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if(transform.eulerAngles.y >= 180f && transform.eulerAngles.y < 215) {
+            if(transform.eulerAngles.y >= 180f && transform.eulerAngles.y < 225) {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
 
-            if(transform.eulerAngles.y >= 215f && transform.eulerAngles.y < 270) {
+            if(transform.eulerAngles.y >= 225f && transform.eulerAngles.y < 270) {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
             if(transform.eulerAngles.y >= 270f && transform.eulerAngles.y < 315) {
@@ -594,10 +598,10 @@ public class ZScene4 : MonoBehaviour {
         // This runs every frame while the marker stands on the goal, so the save file is read and
         // rewritten each frame.
         if(hitColour.transform != null && hitColour.transform == finalPoint) {
-            // persistentDataPath is joined with the file name without a separator.
-            FileInfo file = new FileInfo(Application.persistentDataPath + ("Level.txt"));
+            // The save is Level.txt inside persistentDataPath.
+            FileInfo file = new FileInfo(Application.persistentDataPath + ("/Level.txt"));
             panel.SetActive(true);
-            StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");//加载文件
+            StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");//加载文件
             string data = reader.ReadToEnd(); //把文件全部数据给了字符串data
             reader.Close();//关闭文件
             reader.Dispose();

@@ -225,6 +225,11 @@ public class ZScene5 : MonoBehaviour
                 position = transform.position;//计算角度位置信息
                 angle = transform.eulerAngles;
                 Status();
+                // A pitch that picks no side keeps the free view with every layer.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                }
             }
             else//相应视角-》自由视角
             {
@@ -508,11 +513,11 @@ public class ZScene5 : MonoBehaviour
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
@@ -918,12 +923,12 @@ public class ZScene5 : MonoBehaviour
         {
             if (hitColour.transform == finalPoint)
             {
-                // Path is persistentDataPath joined to "Level.txt" with no separator. The file
-                // must already exist, because it is read before it is rewritten. This runs every
-                // frame while the player stands on finalPoint.
-                FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+                // The file is Level.txt inside persistentDataPath. It must already exist, because
+                // it is read before it is rewritten. This runs every frame while the player stands
+                // on finalPoint.
+                FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
                 panel.SetActive(true);
-                StreamReader sReader = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader sReader = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string jsondata = sReader.ReadToEnd();
                 sReader.Close();
                 sReader.Dispose();

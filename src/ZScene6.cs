@@ -286,6 +286,12 @@ public class ZScene6 : MonoBehaviour
                 position = transform.position;
                 angle = transform.eulerAngles;
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
 
 
             }
@@ -648,8 +654,7 @@ public class ZScene6 : MonoBehaviour
         }
 
         // With no drag, yaw drifts by rotateSpeed toward the nearest multiple of 90. For example,
-        // 30 turns down toward 0 and 60 turns up toward 90. The boundaries at 215 and 225 do not
-        // match the 45-degree split used elsewhere.
+        // 30 turns down toward 0 and 60 turns up toward 90.
         if (transform.eulerAngles.x <= 75 || transform.eulerAngles.x > 180)
         {
             if (transform.eulerAngles.y < 45 && transform.eulerAngles.y >= 0)
@@ -672,11 +677,11 @@ public class ZScene6 : MonoBehaviour
             {
                 this.transform.RotateAround(this.target.transform.position, Vector3.up, this.rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                 this.transform.RotateAround(this.target.transform.position, Vector3.down, this.rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 this.transform.RotateAround(this.target.transform.position, Vector3.up, this.rotateSpeed);
             }
@@ -691,8 +696,8 @@ public class ZScene6 : MonoBehaviour
 
     /// <summary>
     /// Picks the side from yaw in 90-degree sectors centred on 180 (front), 270 (left), 0 (back)
-    /// and 90 (right). If the pitch is between 75 and 180, sceneNum stays "freedom" and the next
-    /// double click returns to the orbit view.
+    /// and 90 (right). If the pitch is between 75 and 180, sceneNum stays "freedom" and the
+    /// orbit view is kept.
     /// </summary>
     private void Status()
     {
@@ -838,8 +843,8 @@ public class ZScene6 : MonoBehaviour
         }
 
         // While the base is turning, the agent keeps being sent back to the tile it stands on, so
-        // it holds still on the moving platform.
-        if (rotateAllow == 1)
+        // it holds still on the moving platform, while there is a tile under it.
+        if (rotateAllow == 1 && hitColour.transform != null)
         {
 
             if (hitColour.transform.tag == "SpecialPosition" && rotateState == 4)
@@ -1176,15 +1181,15 @@ public class ZScene6 : MonoBehaviour
         {
             if (hitColour.transform == finalPoint)
             {
-                // The path is persistentDataPath joined directly to "Level.txt" with no separator.
-                // The reader below and the writer must use this same string.
-                FileInfo fileInfo = new FileInfo(Application.persistentDataPath + "Level.txt");
+                // The file is Level.txt inside persistentDataPath. The reader below and the
+                // writer must use this same string.
+                FileInfo fileInfo = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
 
                 panel.SetActive(true);
 
 
-                StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string y = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();

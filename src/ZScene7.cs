@@ -326,6 +326,13 @@ public class ZScene7 : MonoBehaviour
                 // Status turns the current yaw into the side view to fly to. When pitch is between
                 // 75 and 180 it returns early and sceneNum stays "freedom".
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                    OpenTrigger(moveTrigger);
+                }
             }
             else
             {
@@ -796,9 +803,8 @@ public class ZScene7 : MonoBehaviour
         }
 
         // While the lever is turning, the agent keeps retargeting the block under the player so it
-        // rides along with the moving base. This reads hitColour.transform without a null check,
-        // so it needs a block underneath.
-        if (rotateAllow == 1)//旋转时一直寻路
+        // rides along with the moving base, while there is a block underneath.
+        if (rotateAllow == 1 && hitColour.transform != null)//旋转时一直寻路
         {
             if (hitColour.transform.tag == "SpecialPosition")
             {
@@ -1060,12 +1066,12 @@ public class ZScene7 : MonoBehaviour
         {
 
 
-            FileInfo newfile = new FileInfo(Application.persistentDataPath + "Level.txt");
+            FileInfo newfile = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
             //弹出提示界面
             panel.SetActive(true);
 
-            StreamReader sr = new StreamReader(Application.persistentDataPath + "Level.txt");
+            StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
             string json = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();

@@ -323,9 +323,15 @@ public class ZScene8 : MonoBehaviour
                 CloseAllTrigger(AllTrigerFather);
                 CloseTrigger(moveTrigger);
                 // Status only changes sceneNum when the pitch is in range. Above that range
-                // sceneNum stays "freedom" even though the triggers were closed above, and the
-                // next double tap takes the else branch and reopens them.
+                // sceneNum stays "freedom".
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                    OpenTrigger(moveTrigger);
+                }
 
             }
             else
@@ -712,7 +718,7 @@ public class ZScene8 : MonoBehaviour
         else
         {
             // With no drag, the yaw drifts at rotateSpeed per frame toward the nearest multiple of
-            // 90, with 180 to 215 treated as the down side, for a face-on rest. Each 45 degree
+            // 90, with 180 to 225 treated as the down side, for a face-on rest. Each 45 degree
             // band turns toward its 90 degree face.
             if (transform.eulerAngles.x <= 75 || transform.eulerAngles.x > 180)
             {
@@ -736,11 +742,11 @@ public class ZScene8 : MonoBehaviour
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
-                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+                if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
                 {
                     transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
                 }
-                if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+                if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
                 {
                     transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
                 }
@@ -940,11 +946,11 @@ public class ZScene8 : MonoBehaviour
         }
 
         //保证自动点击的值的存在
-        if (rotateAllow == 1)
+        if (rotateAllow == 1 && hitColour.transform != null)
         {
             // This runs every frame that rotateAllow is 1 and keeps re-targeting the standing
-            // tile, so the player holds position while the cube turns. It needs hitColour to have
-            // hit something.
+            // tile, so the player holds position while the cube turns, while there is a tile under
+            // the player.
             if (hitColour.transform.tag == "SpecialPosition")
             {
                 if (rotateState == 5 || rotateState == 6 || rotateState == 7)
@@ -1379,14 +1385,14 @@ public class ZScene8 : MonoBehaviour
             if (hitColour.transform == finalPoint)
             {
                 // Runs every frame while the ground probe under the player hits finalPoint, so the
-                // file is read and rewritten each frame the player stands there. The path is
-                // persistentDataPath with "Level.txt" appended directly, with no separator added.
-                FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+                // file is read and rewritten each frame the player stands there. The file is
+                // Level.txt inside persistentDataPath.
+                FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
                 panel.SetActive(true);
 
                 // Reading assumes the file already exists; if it does not, the StreamReader
                 // constructor throws and the panel stays shown with nothing saved.
-                StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string Json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();

@@ -258,6 +258,12 @@ public class ZScene85 : MonoBehaviour
                 angle = transform.eulerAngles;
                 CloseAllTrigger(AllTrigerFather);
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = -1;
+                    OpenAllTrigger(AllTrigerFather);
+                }
             }
             else
             {
@@ -507,8 +513,7 @@ public class ZScene85 : MonoBehaviour
         
         // With no drag, each 45-degree band of yaw turns by rotateSpeed toward its nearest
         // multiple of 90. Because the turn step is fixed, the camera oscillates around the axis
-        // unless rotateSpeed is small. The bands break at 215, not 225, between the 180 and 270
-        // sectors.
+        // unless rotateSpeed is small. The bands break at 225 between the 180 and 270 sectors.
         if (transform.eulerAngles.x <= 75 || transform.eulerAngles.x > 180)
         {
             if ((transform.eulerAngles.y < 45) && (transform.eulerAngles.y >= 0))
@@ -532,11 +537,11 @@ public class ZScene85 : MonoBehaviour
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            if ((transform.eulerAngles.y >= 180) && (transform.eulerAngles.y < 215))
+            if ((transform.eulerAngles.y >= 180) && (transform.eulerAngles.y < 225))
             {
                 transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if ((transform.eulerAngles.y >= 215) && (transform.eulerAngles.y < 270))
+            if ((transform.eulerAngles.y >= 225) && (transform.eulerAngles.y < 270))
             {
                 transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
@@ -1029,8 +1034,8 @@ public class ZScene85 : MonoBehaviour
 
     /// <summary>
     /// Runs every frame while the player stands on finalPoint, so the save file is reread and
-    /// rewritten each frame. The path is persistentDataPath with "Level.txt" appended and no
-    /// separator. The file must already exist and hold Level JSON, or the StreamReader throws.
+    /// rewritten each frame. The file is Level.txt inside persistentDataPath. It must already
+    /// exist and hold Level JSON, or the StreamReader throws.
     /// </summary>
     void FinalTarget()
     {
@@ -1038,11 +1043,11 @@ public class ZScene85 : MonoBehaviour
         {
             if (hitColour.transform == finalPoint)
             {
-                FileInfo file = new FileInfo(Application.persistentDataPath + "Level.txt");
+                FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
                 panel.SetActive(true);
 
-                StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string context = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();

@@ -257,6 +257,14 @@ public class ZScene9 : MonoBehaviour
                 CloseTrigger(rotateTrigger);
                 CloseTrigger(moveTrigger);
                 Status();
+                // A pitch that picks no side keeps the free view: every layer, and the triggers on.
+                if (sceneNum == "freedom")
+                {
+                    playerCamera.GetComponent<Camera>().cullingMask = ~0;
+                    OpenAllTrigger(AllTrigerFather);
+                    OpenTrigger(rotateTrigger);
+                    OpenTrigger(moveTrigger);
+                }
             }
             else
             {
@@ -569,13 +577,12 @@ public class ZScene9 : MonoBehaviour
             {
                 this.transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
-            // This band ends at 215 rather than 225, so yaw from 215 to 225 turns up toward 270
-            // instead of down toward 180.
-            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 215)
+            // This band ends at 225, so yaw up to 225 turns down toward 180.
+            if (transform.eulerAngles.y >= 180 && transform.eulerAngles.y < 225)
             {
                 this.transform.RotateAround(target.transform.position, Vector3.down, rotateSpeed);
             }
-            if (transform.eulerAngles.y >= 215 && transform.eulerAngles.y < 270)
+            if (transform.eulerAngles.y >= 225 && transform.eulerAngles.y < 270)
             {
                 this.transform.RotateAround(target.transform.position, Vector3.up, rotateSpeed);
             }
@@ -590,7 +597,7 @@ public class ZScene9 : MonoBehaviour
     /// <summary>
     /// Picks the side view from the yaw in 90-degree sectors centred on 0, 90, 180 and 270. If
     /// pitch is in 75 to 180 (looking down), sceneNum is left unchanged. Update then keeps
-    /// "freedom" but has already turned triggers off.
+    /// "freedom" and turns the triggers back on.
     /// </summary>
     private void Status()
     {
@@ -767,7 +774,7 @@ public class ZScene9 : MonoBehaviour
 
         // While the base is rotating, the player is held on its current tile so it does not walk
         // off the moving structure.
-        if (rotateAllow == 1)
+        if (rotateAllow == 1 && hitColour.transform != null)
         {
             agent.SetDestination(hitColour.transform.position);
 
@@ -1089,8 +1096,8 @@ public class ZScene9 : MonoBehaviour
     }
     /// <summary>
     /// Runs every frame that the player is on the goal tile, each time rereading and rewriting the
-    /// save. The path is persistentDataPath with "Level.txt" appended directly, with no separator.
-    /// The file must already exist, otherwise the reader throws.
+    /// save, Level.txt inside persistentDataPath. The file must already exist, otherwise the
+    /// reader throws.
     /// </summary>
     private void FinalTarget()
     {
@@ -1098,9 +1105,9 @@ public class ZScene9 : MonoBehaviour
         {
             if (hitColour.transform == finalPoint)
             {
-                FileInfo fi = new FileInfo(Application.persistentDataPath + "Level.txt");
+                FileInfo fi = new FileInfo(Application.persistentDataPath + "/Level.txt");
                 panel.SetActive(true);
-                StreamReader reader = new StreamReader(Application.persistentDataPath + "Level.txt");
+                StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
                 string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();

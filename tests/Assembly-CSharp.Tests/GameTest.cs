@@ -14,10 +14,10 @@ public abstract class GameTest : IDisposable
     {
         Engine.Reset();
         Directory.CreateDirectory(Folder);
-        Application.persistentDataPath = Folder + Path.DirectorySeparatorChar;
+        Application.persistentDataPath = Folder;
     }
 
-    protected string SavePath => Application.persistentDataPath + "Level.txt";
+    protected string SavePath => Path.Combine(Folder, "Level.txt");
 
     protected global::Level Save => JsonUtility.FromJson<global::Level>(File.ReadAllText(SavePath));
 

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -5,7 +6,7 @@ using Xunit;
 // Every level: after the 32-frame tap gate a tap on the goal tile shows the tap marker and walks
 // the player there; on arrival the panel shows and the save has the level's field = 1, every
 // other field kept.
-public class PlayToGoalTests : GameTest
+public class PlayToGoalTests : LevelTest
 {
     [Theory]
     [InlineData(1, "level2")]
@@ -52,5 +53,38 @@ public class PlayToGoalTests : GameTest
         Assert.True(level.Objects["panel"].activeSelf);
         typeof(global::Level).GetField(field).SetValue(save, 1);
         Assert.Equal(JsonUtility.ToJson(save), File.ReadAllText(SavePath));
+    }
+
+    // With no tile under the player, as while it crosses a gap, the level goes on and nothing
+    // throws: the tutorial's hints, ZScene4's floor, and the lever levels that hold the player
+    // on its tile while the base turns.
+    [Theory]
+    [InlineData(1, false)]
+    [InlineData(4, false)]
+    [InlineData(6, true)]
+    [InlineData(7, true)]
+    [InlineData(8, true)]
+    [InlineData(12, true)]
+    public void WithNoTileUnderThePlayerNothingThrows(int scene, bool lever)
+    {
+        Build(scene);
+        Engine.Step(40);
+        Agent.Warp(new Vector3(100, 0, 100));
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            if (lever)
+            {
+                Host.Tap(Handle(new Vector3(8, 0, -8)));
+            }
+            Engine.Step(5);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 }

@@ -96,6 +96,7 @@ public class SharedPartsTests : GameTest
     [InlineData(270, 40, 80, 35, 0, 0, 270, 256)] // left
     [InlineData(90, 40, -80, 35, 0, 0, 90, -1)]   // right
     [InlineData(0, 70, 0, 35, 0, 90, 0, 256)]     // top
+    [InlineData(0, 330, 0, 35, -80, 0, 0, 256)]   // back, pitched up from below
     public void DoubleClickTurnsTheFreeViewToItsSideAndBack(float yaw, float pitch, float x, float y, float z, float viewPitch, float viewYaw, int mask)
     {
         BuildRig();

@@ -30,4 +30,39 @@ public class ViewsTests : LevelTest
     {
         CheckViews(scene, yaw, new Vector3(x, y, z), poseYaw, road, link, ray, layer, areaMask);
     }
+
+    // A double click with the rig pitched past 75 picks no side: the free view keeps every layer
+    // and its triggers.
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(5)]
+    [InlineData(6)]
+    [InlineData(7)]
+    [InlineData(8)]
+    [InlineData(9)]
+    [InlineData(10)]
+    [InlineData(11)]
+    [InlineData(12)]
+    [InlineData(13)]
+    [InlineData(14)]
+    [InlineData(15)]
+    [InlineData(16)]
+    [InlineData(17)]
+    public void DoubleClickPitchedPast75KeepsTheFreeView(int scene)
+    {
+        Build(scene);
+        Transform trigger = Host.Tile("trigger", new Vector3(0, 0, 20));
+        trigger.SetParent(Scene["AllTrigerFather"]);
+        Rig.eulerAngles = new Vector3(80, 180, 0);
+        Engine.Step();
+
+        DoubleClick();
+        Engine.Step();
+
+        Assert.Equal(-1, View.cullingMask);
+        Assert.True(trigger.GetComponent<Collider>().enabled);
+    }
 }
