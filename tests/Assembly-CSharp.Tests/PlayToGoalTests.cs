@@ -30,12 +30,7 @@ public class PlayToGoalTests : LevelTest
     {
         global::Level save = new global::Level { level1 = 1, level9 = 1, level12 = 1, ads2 = 1 };
         WriteSave(save);
-        Host.Level level = Host.BuildLevel(scene);
-        if (level.Objects.TryGetValue("changePoint", out GameObject changePoint))
-        {
-            // ZScene8 turns its cube when the player comes within 5 units of changePoint.
-            changePoint.transform.position = new Vector3(0, 0, 40);
-        }
+        Host.Level level = Build(scene);
         Transform goal = level["finalPoint"];
         GameObject marker = level.Objects["sanjiao"];
 
