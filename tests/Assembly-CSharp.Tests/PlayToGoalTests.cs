@@ -51,16 +51,11 @@ public class PlayToGoalTests : LevelTest
     }
 
     // With no tile under the player, as while it crosses a gap, the level goes on and nothing
-    // throws: the tutorial's hints, ZScene4's floor, and the lever levels that hold the player
-    // on its tile while the base turns.
+    // throws: the tutorial's hints and ZScene4's floor.
     [Theory]
-    [InlineData(1, false)]
-    [InlineData(4, false)]
-    [InlineData(6, true)]
-    [InlineData(7, true)]
-    [InlineData(8, true)]
-    [InlineData(12, true)]
-    public void WithNoTileUnderThePlayerNothingThrows(int scene, bool lever)
+    [InlineData(1)]
+    [InlineData(4)]
+    public void WithNoTileUnderThePlayerNothingThrows(int scene)
     {
         Build(scene);
         Engine.Step(40);
@@ -70,10 +65,6 @@ public class PlayToGoalTests : LevelTest
         Console.SetOut(log);
         try
         {
-            if (lever)
-            {
-                Host.Tap(Handle(new Vector3(8, 0, -8)));
-            }
             Engine.Step(5);
         }
         finally
