@@ -123,10 +123,10 @@ public class Total : MonoBehaviour
                     }
                     else// 镜头转动到正位置
                     {
-                        transform.position = Vector3.MoveTowards(transform.position, new Vector3(0, 25, 80), speed2 * Time.deltaTime);
+                        transform.position = Vector3.MoveTowards(transform.position, frontPosition, speed2 * Time.deltaTime);
                         // MoveTowards on Euler angles moves each component linearly, e.g. y goes
                         // from 170 toward 180.
-                        transform.eulerAngles = Vector3.MoveTowards(transform.eulerAngles, new Vector3(0, 180, 0), speed2 * Time.deltaTime);
+                        transform.eulerAngles = Vector3.MoveTowards(transform.eulerAngles, frontAngle, speed2 * Time.deltaTime);
                     }
                     break;
                 }
@@ -139,8 +139,8 @@ public class Total : MonoBehaviour
                     // 玩家射线检测
                     CuttonRay();
                     // 相机回到初始位置
-                    transform.position = new Vector3(0, 35, -80);
-                    transform.eulerAngles = new Vector3(0, 0, 0);
+                    transform.position = backPosition;
+                    transform.eulerAngles = backAngle;
                     // 加载玩家可渲染层
                     Move(10);
                     break;
@@ -152,8 +152,8 @@ public class Total : MonoBehaviour
                     // 镜头只渲染玩家层
                     playerCamera.GetComponent<Camera>().cullingMask = 1 << 8;
                     // 相机回到初始位置
-                    transform.position = new Vector3(80, 35, 0);
-                    transform.eulerAngles = new Vector3(0, 270, 0);
+                    transform.position = leftPosition;
+                    transform.eulerAngles = leftAngle;
                     // 加载玩家可渲染层
                     Move(int.MinValue);
                     break;
@@ -165,8 +165,8 @@ public class Total : MonoBehaviour
                     // 相机渲染所有层
                     playerCamera.GetComponent<Camera>().cullingMask = -1;
                     // 相机回到初始位置
-                    transform.position = new Vector3(-80, 35, 0);
-                    transform.eulerAngles = new Vector3(0, 90, 0);
+                    transform.position = rightPosition;
+                    transform.eulerAngles = rightAngle;
                     // 加载玩家可渲染层
                     Move(int.MinValue);
                     break;
@@ -178,8 +178,8 @@ public class Total : MonoBehaviour
                     // 镜头只渲染玩家层
                     playerCamera.GetComponent<Camera>().cullingMask = 1 << 8;
                     // 相机回到初始位置
-                    transform.position = new Vector3(0, 35, 0);
-                    transform.eulerAngles = new Vector3(90, 0, 0);
+                    transform.position = topPosition;
+                    transform.eulerAngles = topAngle;
                     // 加载玩家可渲染层
                     Move(int.MinValue);
                     break;
