@@ -1002,16 +1002,16 @@ public class JiaoChen1 : MonoBehaviour
                 sr.Dispose();
 
                
-                Level _config = new Level();
-                _config = JsonUtility.FromJson<Level>(json);//把json解析给_config
-                _config.level2 = 1;
+                Level level = new Level();
+                level = JsonUtility.FromJson<Level>(json);//把json解析给level
+                level.level2 = 1;
 
 
-                string yourCong = JsonUtility.ToJson(_config);//最后把它重新转成json格式
-                StreamWriter w = fi.CreateText();//写到原文件上
-                w.Write(yourCong);
-                w.Close();
-                w.Dispose();
+                string jsonStr = JsonUtility.ToJson(level);//最后把它重新转成json格式
+                StreamWriter sw = fi.CreateText();//写到原文件上
+                sw.Write(jsonStr);
+                sw.Close();
+                sw.Dispose();
                 //使用SteamWriter来写。CreateText  这里就会把原json文件的内容给覆盖掉。 
             }
         }

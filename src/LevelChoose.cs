@@ -130,10 +130,10 @@ public void StartScene()
 					string str = JsonUtility.ToJson(rlevel);
 					// CreateText truncates the file and rewrites the whole Level object, so every
 					// other field is saved from rlevel as it is in memory now.
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					// This load does not wait for the ad to finish; every branch ends in the same
 					// scene, whatever the ad state.
 					SceneManager.LoadScene(7);
@@ -159,10 +159,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.ads2 = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(11);
 					}
 				else
@@ -186,10 +186,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.ads3 = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(14);
 					}
 				else
@@ -213,10 +213,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.ads4 = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(17);
 					}
 				else
@@ -243,10 +243,10 @@ public void StartScene()
 					// Setting adst here also skips the ad for every other door that checks adst.
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(6);
 					}
 			else
@@ -269,10 +269,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(7);
 					}
 			else
@@ -295,10 +295,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(8);
 					}
 			else
@@ -321,10 +321,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(9);
 					}
 			else
@@ -347,10 +347,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(10);
 					}
 			else
@@ -373,10 +373,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(11);
 					}
 			else
@@ -399,10 +399,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(12);
 					}
 			else
@@ -425,10 +425,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(13);
 					}
 			else
@@ -451,10 +451,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(14);
 					}
 			else
@@ -477,10 +477,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(15);
 					}
 			else
@@ -503,10 +503,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(16);
 					}
 			else
@@ -529,10 +529,10 @@ public void StartScene()
 					Advertisement.Show("Interstitial_Android");
 					rlevel.adst = 1;
 					string str = JsonUtility.ToJson(rlevel);
-					StreamWriter sr = file.CreateText();
-					sr.Write(str);
-					sr.Close();
-					sr.Dispose();
+					StreamWriter sw = file.CreateText();
+					sw.Write(str);
+					sw.Close();
+					sw.Dispose();
 					SceneManager.LoadScene(17);
 					}
 			else

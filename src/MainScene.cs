@@ -25,29 +25,29 @@ void Start()
 		string str = readFile.ReadToEnd();
 		readFile.Close();
 		readFile.Dispose();
-		Level c1 = new Level();
+		Level level = new Level();
 		// Same file and same precondition as LevelChoose: if the file is missing, the read throws
 		// and no button state is set.
-		c1 = JsonUtility.FromJson<Level>(str);
-		print(c1.level1);
+		level = JsonUtility.FromJson<Level>(str);
+		print(level.level1);
 		// Slot is level number minus 2, for example level5 uses index 3 and level17 uses index 15.
 		// Add a line and an array slot for each new level.
-		LevelControl(c1.level2,0);
-		LevelControl(c1.level3,1);
-		LevelControl(c1.level4,2);
-		LevelControl(c1.level5,3);
-		LevelControl(c1.level6,4);
-		LevelControl(c1.level7,5);
-		LevelControl(c1.level8,6);
-		LevelControl(c1.level9,7);
-		LevelControl(c1.level10,8);
-		LevelControl(c1.level11,9);
-		LevelControl(c1.level12,10);
-		LevelControl(c1.level13,11);
-		LevelControl(c1.level14,12);
-		LevelControl(c1.level15,13);
-		LevelControl(c1.level16,14);
-		LevelControl(c1.level17,15);
+		LevelControl(level.level2,0);
+		LevelControl(level.level3,1);
+		LevelControl(level.level4,2);
+		LevelControl(level.level5,3);
+		LevelControl(level.level6,4);
+		LevelControl(level.level7,5);
+		LevelControl(level.level8,6);
+		LevelControl(level.level9,7);
+		LevelControl(level.level10,8);
+		LevelControl(level.level11,9);
+		LevelControl(level.level12,10);
+		LevelControl(level.level13,11);
+		LevelControl(level.level14,12);
+		LevelControl(level.level15,13);
+		LevelControl(level.level16,14);
+		LevelControl(level.level17,15);
 	}
 
 //過了才可進

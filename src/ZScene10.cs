@@ -1034,7 +1034,7 @@ public class ZScene10 : MonoBehaviour
 
 			var sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
 
-			var hello = sr.ReadToEnd();
+			var data = sr.ReadToEnd();
 
 			sr.Close();
 
@@ -1043,7 +1043,7 @@ public class ZScene10 : MonoBehaviour
 
 			var level = new Level();
 
-			level = JsonUtility.FromJson<Level>(hello);
+			level = JsonUtility.FromJson<Level>(data);
 
 			level.level14 = 1;
 

@@ -1002,26 +1002,26 @@ public class ZScene11 : MonoBehaviour
         {
                 
             // The file is Level.txt inside the persistent folder.
-            FileInfo t = new FileInfo(Application.persistentDataPath + "/Level.txt");
+            FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
             panel.SetActive(true);
 
             // The file must already exist. The read occurs before CreateText truncates the file.
-            StreamReader sr_1 = new StreamReader(Application.persistentDataPath + "/Level.txt");
+            StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt");
         
-                string json = sr_1.ReadToEnd ();
+                string json = sr.ReadToEnd ();
 
-                sr_1.Close();
-                sr_1.Dispose();
+                sr.Close();
+                sr.Dispose();
                 Level level = new Level();
                 level = JsonUtility.FromJson<Level>(json);
                 // Only level10 is set, and every other field is carried over from the loaded JSON.
                 level.level10 = 1;
 
 
-                string level1 = JsonUtility.ToJson(level);
-                StreamWriter sw = t.CreateText ();
-                sw.Write(level1);
+                string jsonStr = JsonUtility.ToJson(level);
+                StreamWriter sw = file.CreateText ();
+                sw.Write(jsonStr);
 
                 sw.Close();
                 sw.Dispose();

@@ -1101,11 +1101,11 @@ public class ZScene12 : MonoBehaviour
             FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
             panel.SetActive(true);
             StreamReader sr = new StreamReader(Application.persistentDataPath + "/Level.txt"); //读的路径是绝对路径
-            string s = sr.ReadToEnd();
+            string json = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
             Level level = new Level();
-            level = JsonUtility.FromJson<Level>(s);
+            level = JsonUtility.FromJson<Level>(json);
             level.level15 = 1;
             // CreateText truncates the file before the updated JSON is written.
             StreamWriter sw = file.CreateText();        //创建一个StreamWriter

@@ -789,8 +789,8 @@ public class ZScene14 : MonoBehaviour
     /// </summary>
     void CloseAllOffMeshLink(Transform tf)
     {
-        OffMeshLink[] Links = tf.GetComponentsInChildren<OffMeshLink>();
-        foreach (OffMeshLink link in Links)
+        OffMeshLink[] links = tf.GetComponentsInChildren<OffMeshLink>();
+        foreach (OffMeshLink link in links)
         {
 
             link.activated = false;

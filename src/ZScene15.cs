@@ -1251,10 +1251,10 @@ public class ZScene15 : MonoBehaviour
                 Level level = new Level();
                 level = JsonUtility.FromJson<Level>(json);
                 level.level17 = 1;
-                string josnString = JsonUtility.ToJson(level);
+                string jsonStr = JsonUtility.ToJson(level);
                 //开始写入
                 StreamWriter writer = file.CreateText();
-                writer.Write(josnString);
+                writer.Write(jsonStr);
                 writer.Close();
                 writer.Dispose();
             }

@@ -705,23 +705,23 @@ public class ZScene16 : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
-                float xOffest = Input.GetAxis("Mouse X");
-                float yOffest = -Input.GetAxis("Mouse Y");
+                float xOffset = Input.GetAxis("Mouse X");
+                float yOffset = -Input.GetAxis("Mouse Y");
                 // Horizontal drag orbits around target with no limit. Vertical drag is limited to
                 // a pitch range of about -1 to 75 degrees, with extra cases that let it come back
                 // from beyond that range.
-                transform.RotateAround(target.transform.position, Vector3.up, xOffest * 2.5f);
+                transform.RotateAround(target.transform.position, Vector3.up, xOffset * 2.5f);
                 if (transform.eulerAngles.x <= 75 && transform.eulerAngles.x >= -1)
                 {
-                    transform.RotateAround(target.transform.position, transform.right, yOffest * 2.5f);
+                    transform.RotateAround(target.transform.position, transform.right, yOffset * 2.5f);
                 }
-                else if (transform.eulerAngles.x > 75 && yOffest < 0 && transform.eulerAngles.x <= 90)
+                else if (transform.eulerAngles.x > 75 && yOffset < 0 && transform.eulerAngles.x <= 90)
                 {
-                    transform.RotateAround(target.transform.position, transform.right, yOffest * 2.5f);
+                    transform.RotateAround(target.transform.position, transform.right, yOffset * 2.5f);
                 }
-                else if (transform.eulerAngles.x >= 300 && yOffest >= 0)
+                else if (transform.eulerAngles.x >= 300 && yOffset >= 0)
                 {
-                    transform.RotateAround(target.transform.position, transform.right, yOffest * 2.5f);
+                    transform.RotateAround(target.transform.position, transform.right, yOffset * 2.5f);
                 }
                 // Returning during a drag skips the auto-snap below, so the two never fight over
                 // the same frame.
@@ -1272,9 +1272,9 @@ public class ZScene16 : MonoBehaviour
             // the next line throws.
             save = JsonUtility.FromJson<Level>(json);
             save.level12 = 1;//更新level.txt
-            string _json = JsonUtility.ToJson(save);
+            string jsonStr = JsonUtility.ToJson(save);
             StreamWriter sw = file.CreateText();
-            sw.Write(_json);
+            sw.Write(jsonStr);
             sw.Close();
             sw.Dispose();
         }

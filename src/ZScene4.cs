@@ -609,10 +609,10 @@ public class ZScene4 : MonoBehaviour {
             level = JsonUtility.FromJson<Level>(data);
             // Only level5 is set; the other fields keep the values read from the file.
             level.level5 = 1;
-            string datas = JsonUtility.ToJson(level);
+            string jsonStr = JsonUtility.ToJson(level);
             //写入文件
             StreamWriter writer = file.CreateText();
-            writer.Write(datas);//写入
+            writer.Write(jsonStr);//写入
             writer.Close();
             writer.Dispose();
 

@@ -611,8 +611,8 @@ public class ZScene5 : MonoBehaviour
 
     private void OpenAllTrigger(Transform tf)
     {
-        Collider[] tfs = tf.GetComponentsInChildren<Collider>();
-        foreach (Collider tfc in tfs)
+        Collider[] colliders = tf.GetComponentsInChildren<Collider>();
+        foreach (Collider tfc in colliders)
         {
             tfc.enabled = true;
         }
@@ -620,8 +620,8 @@ public class ZScene5 : MonoBehaviour
 
     private void CloseAllTrigger(Transform tf)
     {
-        Collider[] tfs= tf.GetComponentsInChildren<Collider>();
-        foreach (Collider tfc in tfs)
+        Collider[] colliders= tf.GetComponentsInChildren<Collider>();
+        foreach (Collider tfc in colliders)
         {
             tfc.enabled = false;
         }

@@ -1190,7 +1190,7 @@ public class ZScene6 : MonoBehaviour
 
 
                 StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
-                string y = reader.ReadToEnd();
+                string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
 
@@ -1198,7 +1198,7 @@ public class ZScene6 : MonoBehaviour
 
                 // FromJson replaces the fresh Level created above, so the saved file must already
                 // exist and hold the other fields. Only level7 is changed before writing back.
-                currentlevel = JsonUtility.FromJson<Level>(y);
+                currentlevel = JsonUtility.FromJson<Level>(json);
                 currentlevel.level7 = 1;
                 string jsonData = JsonUtility.ToJson(currentlevel);
                 //创建Json文件

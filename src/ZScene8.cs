@@ -1393,7 +1393,7 @@ public class ZScene8 : MonoBehaviour
                 // Reading assumes the file already exists; if it does not, the StreamReader
                 // constructor throws and the panel stays shown with nothing saved.
                 StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
-                string Json = reader.ReadToEnd();
+                string data = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
 
@@ -1402,7 +1402,7 @@ public class ZScene8 : MonoBehaviour
                 // The new Level() above is replaced by the parsed object, so any field missing
                 // from the stored JSON falls back to its default rather than to a value from the
                 // constructor.
-                level = JsonUtility.FromJson<Level>(Json);
+                level = JsonUtility.FromJson<Level>(data);
                 // Only level9 is set; every other field is written back as it was read.
                 level.level9 = 1;
                 string json = JsonUtility.ToJson(level);

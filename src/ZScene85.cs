@@ -1048,21 +1048,21 @@ public class ZScene85 : MonoBehaviour
                 panel.SetActive(true);
 
                 StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");
-                string context = reader.ReadToEnd();
+                string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
 
-                Level te = new Level();
+                Level level = new Level();
                 // JsonUtility rebuilds the whole Level object, so fields absent from the file keep
                 // their defaults and are written back that way.
-                te = JsonUtility.FromJson<Level>(context);
+                level = JsonUtility.FromJson<Level>(json);
 
-                te.level11 = 1;
+                level.level11 = 1;
 
-                string t = JsonUtility.ToJson(te);
+                string jsonStr = JsonUtility.ToJson(level);
 
                 StreamWriter writer = file.CreateText();
-                writer.Write(t);
+                writer.Write(jsonStr);
                 writer.Close();
                 writer.Dispose();
             }

@@ -1111,13 +1111,13 @@ public class ZScene9 : MonoBehaviour
                 string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
-                Level l = new Level();
+                Level level = new Level();
 
-                l = JsonUtility.FromJson<Level>(json);
+                level = JsonUtility.FromJson<Level>(json);
                 // Marks this level complete. All other fields in the save are kept by the round
                 // trip through JSON.
-                l.level13 = 1;
-                string jsonstr = JsonUtility.ToJson(l);
+                level.level13 = 1;
+                string jsonstr = JsonUtility.ToJson(level);
                 StreamWriter sw;
                 sw = fi.CreateText();
                 sw.Write(jsonstr);
