@@ -397,9 +397,7 @@ public class JiaoChen1 : MonoBehaviour
 
         }
 
-         string scene = sceneNum;
-
-        switch (scene)
+        switch (sceneNum)
         {
             case "freedom":
                 // In free orbit every crossing link is off and all areas are walkable, so hidden
@@ -1002,8 +1000,7 @@ public class JiaoChen1 : MonoBehaviour
                 sr.Dispose();
 
                
-                Level level = new Level();
-                level = JsonUtility.FromJson<Level>(json);//把json解析给level
+                Level level = JsonUtility.FromJson<Level>(json);//把json解析给level
                 level.level2 = 1;
 
 

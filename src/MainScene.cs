@@ -25,10 +25,9 @@ void Start()
 		string str = readFile.ReadToEnd();
 		readFile.Close();
 		readFile.Dispose();
-		Level level = new Level();
 		// Same file and same precondition as LevelChoose: if the file is missing, the read throws
 		// and no button state is set.
-		level = JsonUtility.FromJson<Level>(str);
+		Level level = JsonUtility.FromJson<Level>(str);
 		print(level.level1);
 		// Slot is level number minus 2, for example level5 uses index 3 and level17 uses index 15.
 		// Add a line and an array slot for each new level.

@@ -817,8 +817,7 @@ public class ZScene1 : MonoBehaviour
                 string msg = sr.ReadToEnd();
                 sr.Close(); sr.Dispose();
                 //以系统自带的json格式来解读txt读出来的数值
-                Level level = new Level();
-                level = JsonUtility.FromJson<Level>(msg);
+                Level level = JsonUtility.FromJson<Level>(msg);
                 //设置level3数值为1
                 level.level3 = 1;
                 string jsonStr = JsonUtility.ToJson(level);

@@ -1041,9 +1041,8 @@ public class ZScene10 : MonoBehaviour
 			sr.Dispose();
 
 
-			var level = new Level();
 
-			level = JsonUtility.FromJson<Level>(data);
+			var level = JsonUtility.FromJson<Level>(data);
 
 			level.level14 = 1;
 

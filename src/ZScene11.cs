@@ -1013,8 +1013,7 @@ public class ZScene11 : MonoBehaviour
 
                 sr.Close();
                 sr.Dispose();
-                Level level = new Level();
-                level = JsonUtility.FromJson<Level>(json);
+                Level level = JsonUtility.FromJson<Level>(json);
                 // Only level10 is set, and every other field is carried over from the loaded JSON.
                 level.level10 = 1;
 

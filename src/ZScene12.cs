@@ -1104,8 +1104,7 @@ public class ZScene12 : MonoBehaviour
             string json = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
-            Level level = new Level();
-            level = JsonUtility.FromJson<Level>(json);
+            Level level = JsonUtility.FromJson<Level>(json);
             level.level15 = 1;
             // CreateText truncates the file before the updated JSON is written.
             StreamWriter sw = file.CreateText();        //创建一个StreamWriter

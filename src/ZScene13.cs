@@ -1295,9 +1295,8 @@ public class ZScene13 : MonoBehaviour
             reader.Close();
             reader.Dispose();
 
-            Level LevelConfig = new Level();
             // 使用Unity的JsonUtility把拿到的JSON文本解析到Level C#类对象实例放到LevelConfig中
-            LevelConfig = JsonUtility.FromJson<Level>(jsonConfig);
+            Level LevelConfig = JsonUtility.FromJson<Level>(jsonConfig);
 
           
             LevelConfig.level14 = 1;

@@ -661,8 +661,7 @@ public class ZScene14 : MonoBehaviour
             string readjson = reader.ReadToEnd();
             reader.Close();
             reader.Dispose();
-            Level level = new Level();
-            level = JsonUtility.FromJson<Level>(readjson);
+            Level level = JsonUtility.FromJson<Level>(readjson);
             // Only level16 is set. The other fields keep the values read from the file.
             level.level16 = 1;
             string json = JsonUtility.ToJson(level);

@@ -1248,8 +1248,7 @@ public class ZScene15 : MonoBehaviour
                 string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
-                Level level = new Level();
-                level = JsonUtility.FromJson<Level>(json);
+                Level level = JsonUtility.FromJson<Level>(json);
                 level.level17 = 1;
                 string jsonStr = JsonUtility.ToJson(level);
                 //开始写入
@@ -1262,8 +1261,7 @@ public class ZScene15 : MonoBehaviour
     }
     private string JsonPath()
     {
-        string path = Application.streamingAssetsPath + "Level.json";
-        return path;
+        return Application.streamingAssetsPath + "Level.json";
     }
     void PlaySanJiao()
     {

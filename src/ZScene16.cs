@@ -1267,10 +1267,8 @@ public class ZScene16 : MonoBehaviour
             string json = sr.ReadToEnd();
             sr.Close();
             sr.Dispose();
-            Level save = new Level();
-            // The new Level() is replaced at once. If the JSON is empty, FromJson returns null and
-            // the next line throws.
-            save = JsonUtility.FromJson<Level>(json);
+            // If the JSON is empty, FromJson returns null and the next line throws.
+            Level save = JsonUtility.FromJson<Level>(json);
             save.level12 = 1;//更新level.txt
             string jsonStr = JsonUtility.ToJson(save);
             StreamWriter sw = file.CreateText();
@@ -1282,8 +1280,7 @@ public class ZScene16 : MonoBehaviour
 
     string JsonPath()
     {
-        string jsonPath = Application.streamingAssetsPath + "Level.json";
-        return jsonPath;
+        return Application.streamingAssetsPath + "Level.json";
     }
 
     private void PlaySanJiao()

@@ -788,8 +788,7 @@ public class ZScene2 : MonoBehaviour
                 string info = sr.ReadToEnd();
                 sr.Close();
                 sr.Dispose();
-                Level level = new Level();
-                level = JsonUtility.FromJson<Level>(info);
+                Level level = JsonUtility.FromJson<Level>(info);
                 level.level4 = 1;
                 string jsonStr = JsonUtility.ToJson(level);
                 // CreateText truncates the file, so the whole level record is written back, not
@@ -803,8 +802,7 @@ public class ZScene2 : MonoBehaviour
     }
     private string JsonPath()
     {
-        string path = Application.streamingAssetsPath + "Level.json";
-        return path;
+        return Application.streamingAssetsPath + "Level.json";
     }
 
     /// <summary>

@@ -605,8 +605,7 @@ public class ZScene4 : MonoBehaviour {
             string data = reader.ReadToEnd(); //把文件全部数据给了字符串data
             reader.Close();//关闭文件
             reader.Dispose();
-            Level level = new Level();
-            level = JsonUtility.FromJson<Level>(data);
+            Level level = JsonUtility.FromJson<Level>(data);
             // Only level5 is set; the other fields keep the values read from the file.
             level.level5 = 1;
             string jsonStr = JsonUtility.ToJson(level);

@@ -932,8 +932,7 @@ public class ZScene5 : MonoBehaviour
                 string jsondata = sReader.ReadToEnd();
                 sReader.Close();
                 sReader.Dispose();
-                Level level = new Level();
-                level = JsonUtility.FromJson<Level>(jsondata);
+                Level level = JsonUtility.FromJson<Level>(jsondata);
                 // Only level6 is set. Other fields keep the values read from the file.
                 level.level6 = 1;
                 string json = JsonUtility.ToJson(level);

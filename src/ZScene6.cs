@@ -1194,11 +1194,10 @@ public class ZScene6 : MonoBehaviour
                 reader.Close();
                 reader.Dispose();
 
-                Level currentlevel = new Level();
 
-                // FromJson replaces the fresh Level created above, so the saved file must already
-                // exist and hold the other fields. Only level7 is changed before writing back.
-                currentlevel = JsonUtility.FromJson<Level>(json);
+                // The saved file must already exist and hold the other fields. Only level7 is
+                // changed before writing back.
+                Level currentlevel = JsonUtility.FromJson<Level>(json);
                 currentlevel.level7 = 1;
                 string jsonData = JsonUtility.ToJson(currentlevel);
                 //创建Json文件

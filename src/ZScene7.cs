@@ -1076,9 +1076,8 @@ public class ZScene7 : MonoBehaviour
             sr.Close();
             sr.Dispose();
 
-            Level level = new Level();
 
-            level = JsonUtility.FromJson<Level>(json);
+            Level level = JsonUtility.FromJson<Level>(json);
             level.level8 = 1;
 
 
@@ -1092,8 +1091,7 @@ public class ZScene7 : MonoBehaviour
 
     string JsonPath()
     {
-        string FilePath = Application.streamingAssetsPath + "Level.json";
-        return FilePath;
+        return Application.streamingAssetsPath + "Level.json";
     }
 
     /// <summary>

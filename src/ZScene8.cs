@@ -1398,11 +1398,8 @@ public class ZScene8 : MonoBehaviour
                 reader.Dispose();
 
                 
-                Level level = new Level();
-                // The new Level() above is replaced by the parsed object, so any field missing
-                // from the stored JSON falls back to its default rather than to a value from the
-                // constructor.
-                level = JsonUtility.FromJson<Level>(data);
+                // Any field missing from the stored JSON falls back to its default.
+                Level level = JsonUtility.FromJson<Level>(data);
                 // Only level9 is set; every other field is written back as it was read.
                 level.level9 = 1;
                 string json = JsonUtility.ToJson(level);
@@ -1419,9 +1416,7 @@ public class ZScene8 : MonoBehaviour
     }
     string JsonPath()
     {
-        string path;
-        path = Application.streamingAssetsPath + "Level.json";
-        return path;
+        return Application.streamingAssetsPath + "Level.json";
     }
 
     //雷打在上面的动画

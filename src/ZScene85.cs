@@ -1052,10 +1052,9 @@ public class ZScene85 : MonoBehaviour
                 reader.Close();
                 reader.Dispose();
 
-                Level level = new Level();
                 // JsonUtility rebuilds the whole Level object, so fields absent from the file keep
                 // their defaults and are written back that way.
-                level = JsonUtility.FromJson<Level>(json);
+                Level level = JsonUtility.FromJson<Level>(json);
 
                 level.level11 = 1;
 
@@ -1071,8 +1070,7 @@ public class ZScene85 : MonoBehaviour
 
     string JsonPath()
     {
-        string path = Application.streamingAssetsPath + "Level.json";
-        return path;
+        return Application.streamingAssetsPath + "Level.json";
     }
 
     void PlaySanJiao()

@@ -791,8 +791,7 @@ public class ZScene9 : MonoBehaviour
                 {
                     if (hitRood.transform.gameObject.layer == layerMaskNum)
                     {
-                        bool result = agent.CalculatePath(road, path);
-                        if (result && path.status == NavMeshPathStatus.PathComplete)
+                        if (agent.CalculatePath(road, path) && path.status == NavMeshPathStatus.PathComplete)
                         {
                             if (MouseDownTime <= 35 && click.stime == 50)
                             {
@@ -820,8 +819,7 @@ public class ZScene9 : MonoBehaviour
 
                     if (Input.GetMouseButtonUp(0))
                     {
-                        bool result = agent.CalculatePath(road, path);
-                        if (result && path.status == NavMeshPathStatus.PathComplete)
+                        if (agent.CalculatePath(road, path) && path.status == NavMeshPathStatus.PathComplete)
                         {
                             if (MouseDownTime <= 35 && click.stime == 50)
                             {
@@ -1111,9 +1109,8 @@ public class ZScene9 : MonoBehaviour
                 string json = reader.ReadToEnd();
                 reader.Close();
                 reader.Dispose();
-                Level level = new Level();
 
-                level = JsonUtility.FromJson<Level>(json);
+                Level level = JsonUtility.FromJson<Level>(json);
                 // Marks this level complete. All other fields in the save are kept by the round
                 // trip through JSON.
                 level.level13 = 1;
