@@ -86,7 +86,7 @@ public class InitializeJson : MonoBehaviour
             // adst is reset to 0 and written back on every load; all other fields are kept as
             // read.
             rlevel.adst = 0;
-            string jsonData = JsonUtility.ToJson(rlevel); ;
+            string jsonData = JsonUtility.ToJson(rlevel);
 
             StreamWriter sw = t.CreateText();
             sw.Write(jsonData);

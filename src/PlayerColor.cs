@@ -22,10 +22,10 @@ public class PlayerColor : MonoBehaviour
         // All five child names must exist, or Find returns null and GetComponent throws. Only
         // renderers 0 and 1 are recoloured.
         renderer[0] = transform.Find("main").GetComponent<MeshRenderer>();
-        renderer[1] = transform.Find("first").GetComponent<MeshRenderer>(); ;
-        renderer[2] = transform.Find("second").GetComponent<MeshRenderer>(); ;                      
-        renderer[3] = transform.Find("third").GetComponent<MeshRenderer>(); ;
-        renderer[4] = transform.Find("forth").GetComponent<MeshRenderer>(); ;
+        renderer[1] = transform.Find("first").GetComponent<MeshRenderer>();
+        renderer[2] = transform.Find("second").GetComponent<MeshRenderer>();                      
+        renderer[3] = transform.Find("third").GetComponent<MeshRenderer>();
+        renderer[4] = transform.Find("forth").GetComponent<MeshRenderer>();
         anim = GetComponent<Animation>();
         layerNum = 0;
 

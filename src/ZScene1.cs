@@ -803,7 +803,7 @@ public class ZScene1 : MonoBehaviour
     void FinalTarget()
     {
         //获取txt文件
-        FileInfo f = new FileInfo((Application.persistentDataPath + "/Level.txt"));
+        FileInfo f = new FileInfo(Application.persistentDataPath + "/Level.txt");
 
         // This runs every frame while the player stands on finalPoint, so the panel is shown and
         // the file is read and rewritten on each of those frames.

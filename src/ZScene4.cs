@@ -599,7 +599,7 @@ public class ZScene4 : MonoBehaviour {
         // rewritten each frame.
         if(hitColour.transform != null && hitColour.transform == finalPoint) {
             // The save is Level.txt inside persistentDataPath.
-            FileInfo file = new FileInfo(Application.persistentDataPath + ("/Level.txt"));
+            FileInfo file = new FileInfo(Application.persistentDataPath + "/Level.txt");
             panel.SetActive(true);
             StreamReader reader = new StreamReader(Application.persistentDataPath + "/Level.txt");//加载文件
             string data = reader.ReadToEnd(); //把文件全部数据给了字符串data

@@ -691,10 +691,10 @@ public class ZScene8 : MonoBehaviour
 
             x = Input.GetAxis("Mouse X");
             y = -Input.GetAxis("Mouse Y");
-            transform.RotateAround(target.transform.position, Vector3.up, x * (2.5f));
+            transform.RotateAround(target.transform.position, Vector3.up, x * 2.5f);
             if (transform.eulerAngles.x <= 75f && transform.eulerAngles.x >= -1)
             {
-                transform.RotateAround(target.transform.position, transform.right, y * (2.5f));
+                transform.RotateAround(target.transform.position, transform.right, y * 2.5f);
 
             }
             else
@@ -703,13 +703,13 @@ public class ZScene8 : MonoBehaviour
                 // camera cannot roll over the top.
                 if (transform.eulerAngles.x > 75 && y < 0 && transform.eulerAngles.x <= 90)
                 {
-                    transform.RotateAround(target.transform.position, transform.right, y * (2.5f));
+                    transform.RotateAround(target.transform.position, transform.right, y * 2.5f);
                 }
                 else
                 {
                     if (transform.eulerAngles.x >= 300 && y >= 0)
                     {
-                        transform.RotateAround(target.transform.position, transform.right, y * (2.5f));
+                        transform.RotateAround(target.transform.position, transform.right, y * 2.5f);
                     }
                 }
             }
@@ -887,7 +887,7 @@ public class ZScene8 : MonoBehaviour
     {
         foreach (OffMeshLink child in tf.GetComponentsInChildren<OffMeshLink>())
         {
-            child.activated = false; ;
+            child.activated = false;
         }
     }
 
