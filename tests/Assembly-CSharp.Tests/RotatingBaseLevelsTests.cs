@@ -121,7 +121,7 @@ public class RotatingBaseLevelsTests : LevelTest
         Assert.Equal(state, State);
     }
 
-    // The mended slip: ZScene6 and ZScene7 checked disRotate1 in state 4.
+    // In state 4 the turn is blocked on disRotate4, the state's own tiles, not on disRotate1.
     [Theory]
     [InlineData(5)]
     [InlineData(6)]
@@ -149,7 +149,7 @@ public class RotatingBaseLevelsTests : LevelTest
         Assert.Equal(red / 255f, Scene.Player.Find("Line001").GetComponent<MeshRenderer>().material.color.r);
     }
 
-    // The mended slip: the right view whitened the marker off rightSpecial, not off rightRedRoad.
+    // The right view whitens the marker off rightRedRoad, not off rightSpecial.
     [Theory]
     [InlineData(true, 229)]
     [InlineData(false, 212)]
